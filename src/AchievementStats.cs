@@ -21,7 +21,7 @@ public class AchievementStats : MonoBehaviour
 	float currentAlpha = 1;
 	bool ready = true;
 	float multiKillTime = 2.5f;
-	int killCount;
+	public int killCount;
 	int multiKillCount;
 	int lastKill = 5;
 	
@@ -98,14 +98,15 @@ public class AchievementStats : MonoBehaviour
 		
 		
 		if(LevelUpFlash)
-			((AnimatedGUI)LevelUpFlash.GetComponent("AnimatedGUI")).PlayAnim();
+			StartCoroutine(((AnimatedGUI)LevelUpFlash.GetComponent("AnimatedGUI")).PlayAnim());
 		
 		if(levelUpSound)
 			achievementAudioSource.PlayOneShot(levelUpSound,1.0f);
 		if(level == 2)
 		{
+			((InventorySystem)this.GetComponent("InventorySystem")).inventorySizeX++;
 			((InfoGui)info.GetComponent("InfoGui")).Name = "Relentless";
-			((InfoGui)info.GetComponent("InfoGui")).AddText("You've just unlocked an upgrade slot! \nWhen you have enough credits head over to the Augmentor marked by the waypoint to purchase a perk"); 
+			StartCoroutine(((InfoGui)info.GetComponent("InfoGui")).AddText("You've just unlocked an upgrade slot! \nWhen you have enough credits head over to the Augmentor marked by the waypoint to purchase a perk")); 
 		}
 	}
 	public virtual void  addKill ( string killer  ){

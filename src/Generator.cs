@@ -108,6 +108,7 @@ public class Generator : MonoBehaviour
 	}
 	public virtual void Audio()
 	{
+		audio.PlayOneShot(damageSound);
 	}
 	public virtual void Detonate()
 	{

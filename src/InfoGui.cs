@@ -12,7 +12,7 @@ public class InfoGui : MonoBehaviour
 	private float windowYMax = 300;
 	private float windowX;
 	private float windowY;
-	private string Name;
+	public string Name;
 	private string currentWord = string.Empty;
 	private object AchievementStats;
 	private bool displayInfoWindow;

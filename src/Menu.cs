@@ -16,8 +16,8 @@ public class Menu : MonoBehaviour
     private bool MenuWindow;
     private bool ControlsWindow;
    	private bool OptionsWindow;
-	private bool MerchantWindow;
-	private bool gameOverWindow;
+	public bool MerchantWindow;
+	public bool gameOverWindow;
 	private bool AchievementsWindow;
 	
 	
@@ -108,9 +108,8 @@ public class Menu : MonoBehaviour
         RuntimeServices.SetProperty(Camera.main.GetComponent("MouseLook"), "toggleMouseInvert", this.toggleMouseInvert);
         RuntimeServices.SetProperty(Camera.main.GetComponent("CameraMBlurScript"), "enabled", this.toggleMotionBlur);
         RuntimeServices.SetProperty(Camera.main.GetComponent("Vignetting"), "enabled", this.toggleVignetting);
-        // SensitivityY goes to the camera's MouseLook and SensitivityX to the player's; both write
-        // the same "sensitivityXMax" property.
-        RuntimeServices.SetProperty(Camera.main.GetComponent("MouseLook"), "sensitivityXMax", this.SensitivityY);
+        // SensitivityY goes to the camera's MouseLook (pitch) and SensitivityX to the player's (yaw).
+        RuntimeServices.SetProperty(Camera.main.GetComponent("MouseLook"), "sensitivityYMax", this.SensitivityY);
         RuntimeServices.SetProperty(this.player.GetComponent("MouseLook"), "sensitivityXMax", this.SensitivityX);
         if (this.musicSource != null)
         {

@@ -12,6 +12,7 @@ public class Neutralize_Sector12 : MonoBehaviour
 	private int timeTillNextRound;
 	private int enemyCount;
 	private int enemysLeft;
+	private bool waveRunning;
 	public sector12Stage missionStage = sector12Stage.Neutralize;
 
 	public virtual void Start ()
@@ -29,7 +30,12 @@ public class Neutralize_Sector12 : MonoBehaviour
 				}
 			}
 		}
+		// While defending, one wave countdown runs at a time.
+		if (missionStage == sector12Stage.Defend && !waveRunning) {
+			StartCoroutine(nextWave());
+		}
 		if ((missionStage == sector12Stage.Defend && wave >= 4) && (defendUnits == null) && (attackUnits == null)) {
+			missionStage = sector12Stage.Complete;
 		}
 	}
 
@@ -38,7 +44,9 @@ public class Neutralize_Sector12 : MonoBehaviour
 	/// </summary>
 	public virtual System.Collections.IEnumerator nextWave ()
 	{
+		waveRunning = true;
 		yield return new WaitForSeconds(10);
 		wave++;
+		waveRunning = false;
 	}
 }

@@ -131,7 +131,7 @@ public class Turret : MonoBehaviour {
         if (LookAtTarget == null) yield break;
         // Bullet lifetime is the distance divided by a speed of 200, e.g. 20 units gives 0.1 s.
         float _lifeTime = Vector3.Distance(LookAtTarget.transform.position, transform.position) / 200;
-        GameObject _bullet = Object.Instantiate(bulletPrefab, bulletSpawn.transform.position, bulletSpawn.transform.rotation) as GameObject;
+        Transform _bullet = Object.Instantiate(bulletPrefab, bulletSpawn.transform.position, bulletSpawn.transform.rotation) as Transform;
         audio.PlayOneShot(soundShoot);
         // Damage is applied directly to the target, not through the bullet's hit.
         LookAtTarget.SendMessageUpwards("ApplyDamage2", damage, SendMessageOptions.DontRequireReceiver);

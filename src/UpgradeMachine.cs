@@ -17,7 +17,7 @@ public class UpgradeMachine : MonoBehaviour {
 	public Texture wayPoint;
 	public AudioClip clickSound;
 	private bool doHightlighWindow;
-	private bool doWindow;
+	public bool doWindow;
 	public Vector2 offSet = new Vector2(100,100);
 	
 	
@@ -134,7 +134,7 @@ public class UpgradeMachine : MonoBehaviour {
 				// Ammo price follows the currently equipped gun, so it is recomputed every GUI
 				// pass before the cost is rounded.
 				if(((Item)refills[t].GetComponent("Item")).ItemName == "Ammo"){
-					((Item)refills[t].GetComponent("Item")).value = ((Guns)((PlayerWeapons)playerWeapons.GetComponent("PlayerWeapons")).gunEquipped.GetComponent("Guns")).ammoPrice;
+					((Item)refills[t].GetComponent("Item")).value = (int)((Guns)((PlayerWeapons)playerWeapons.GetComponent("PlayerWeapons")).gunEquipped.GetComponent("Guns")).ammoPrice;
 				}
 				if(((Item)refills[t].GetComponent("Item")).ItemName == "Grenades"){
 					((Item)refills[t].GetComponent("Item")).value = 750;

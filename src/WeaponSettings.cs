@@ -8,7 +8,7 @@ public class WeaponSettings : MonoBehaviour
     //AIMING SETTINGS AND HIP SHOOTING
     public float GunInnacuracyHip;
     public float GunInnacuracyAim;
-    private float GunInnacuracy = 0.02f;
+    public float GunInnacuracy = 0.02f;
     public int zoomDistance = 40;
     public float zoomSpeed = 3f;
     public bool aiming = false;

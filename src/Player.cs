@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 [System.Serializable]
 [RequireComponent (typeof (CharacterController))]
-public class FPSWalkerOld : MonoBehaviour
+public class Player : MonoBehaviour
 {
 	public AudioClip[] walkSounds;
 	public AudioClip[] walkSoundsIce;
@@ -28,20 +28,20 @@ public class FPSWalkerOld : MonoBehaviour
 	
 	private float pushPower = 2.0f;
 
-	private int lastHit = 0;
+	public int lastHit = 0;
 	
 	public AudioClip painLittle;
 	public AudioClip painBig;
 	public AudioClip die;
 	private float gotHitTimer = -1;
 	
-	private float airTime = 0;
+	public float airTime = 0;
 	
 	public GUITexture healthGUI;
 	public GUITexture energyGUI;
 	public float hitPoints = 100;
 	public float maximumHitPoints = 100;
-	private float healthLeft = 100;
+	public float healthLeft = 100;
 	
 	private String Ground = "Snow";
 	
@@ -54,8 +54,8 @@ public class FPSWalkerOld : MonoBehaviour
 	
 	private bool moveable = true;
 
-	private bool dieing = false;
-	private bool grounded;
+	public bool dead = false;
+	public bool grounded;
 	
 	private Vector3 moveDirection = Vector3.zero;
 	
@@ -75,9 +75,9 @@ public class FPSWalkerOld : MonoBehaviour
 		
 		else {Regen();}
 		
-		if (Input.GetButtonUp("Crouch") && !dieing && moveable && !Sprinting) {
+		if (Input.GetButtonUp("Crouch") && !dead && moveable && !Sprinting) {
 			if(gameManager)
-				gameManager.GetComponent<Awards>().addScore("Crouches");
+				GetComponent<AchievementStats>().addScore("Crouches");
 		}
 		
 		
@@ -85,7 +85,7 @@ public class FPSWalkerOld : MonoBehaviour
 		
 		// Holding crouch lowers speed by 1 per frame while it is at least crouchSpeed, so 6 steps
 		// down 5, 4, 3, 2 and then stops.
-		if (Input.GetButton("Crouch") && !dieing && moveable && !Sprinting) {
+		if (Input.GetButton("Crouch") && !dead && moveable && !Sprinting) {
 			
 			// Crouching on the ground regains energy at 10 per second, twice the standing rate.
 			if(grounded && !(playerEnergy >= maxPlayerEnergy)){
@@ -103,7 +103,7 @@ public class FPSWalkerOld : MonoBehaviour
 		{
 			// The player only rises when the overhead hit is more than 3.9 units away.
 			if(!(hit.distance <= 3.9f)) {	
-				if(!(controller.height >= 2) && !dieing) {
+				if(!(controller.height >= 2) && !dead) {
 					Vector3 position = transform.localPosition;
 					// Height grows over several frames rather than at once, and the position is
 					// lifted with it so the capsule does not sink into the floor.
@@ -120,7 +120,7 @@ public class FPSWalkerOld : MonoBehaviour
 			}
 		} 
 		
-		else if (!dieing) {
+		else if (!dead) {
 			controller.height = 2;
 		
 			if(!(speed > normalSpeed)) speed += 1; 
@@ -174,7 +174,7 @@ public class FPSWalkerOld : MonoBehaviour
 		}
 		 
 		if(hitPoints < 1) {	
-			StartCoroutine (Die ());
+			StartCoroutine (Die (false));
 		}
 	}
 	
@@ -187,16 +187,21 @@ public class FPSWalkerOld : MonoBehaviour
 	}
 		
 	
-	IEnumerator Die () {
+	// DeathBarrier passes true for a fall out of the level, ApplyDamage false; both deaths go the same way.
+	public IEnumerator Die (bool fell) {
 		CharacterController controller = (CharacterController)GetComponent (typeof(CharacterController));
 	
 		Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(1, spawnPoints.Length)];
 	
 		// Repeated calls while already dying do nothing.
-		if(!dieing) {
-			dieing = true;
+		if(!dead) {
+			dead = true;
 		
-			Camera.main.GetComponent<DamageDisplay>().DieOut();
+			StartCoroutine(Camera.main.GetComponent<DamageDisplay>().fadeOut());
+			// In a survival game the death ends the run.
+			GameManager gm = gameManager ? gameManager.GetComponent<GameManager>() : null;
+			if (gm && (gm.gameMode == _gameModes.Survival || gm.gameMode == _gameModes.MultiSurvival))
+				gm.StartCoroutine(gm.GameOver());
 			yield return new WaitForSeconds(0.1f);
 			
 			controller.height = 0.1f;
@@ -204,7 +209,7 @@ public class FPSWalkerOld : MonoBehaviour
 			AudioSource.PlayClipAtPoint (die, transform.position);
 		
 			yield return new WaitForSeconds(2);	
-			dieing = false;
+			dead = false;
 		
 			// The player is lifted 2 units and the capsule is reset before moving to the spawn
 			// point.
@@ -225,7 +230,7 @@ public class FPSWalkerOld : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		if (grounded && !dieing && moveable) {
+		if (grounded && !dead && moveable) {
 			airTime = 0;
 			Jumped = false;
 		
@@ -302,7 +307,7 @@ public class FPSWalkerOld : MonoBehaviour
 				moveDirection.y = jumpSprintSpeed;
 				
 				if(gameManager)
-					gameManager.GetComponent<Awards>().addScore("Jumps");	
+					GetComponent<AchievementStats>().addScore("Jumps");	
 			}
 		}
 		

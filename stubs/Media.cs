@@ -1,0 +1,416 @@
+// Stand-in for the engine's rendering, sound and animation components: Camera, Renderer, Material, Texture, Light,
+// LineRenderer, ParticleEmitter, Mesh, AudioClip, AudioSource, AudioListener, Animation and their enums.
+// They keep the state the scripts set; sounds played are listed in AudioSource.Played for the host.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+
+		// The first enabled camera on a live object tagged MainCamera.
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in Engine.All<Camera>()) if (c.enabled && c.CompareTag("MainCamera")) return c;
+				return null;
+			}
+		}
+
+		// Perspective projection onto the screen: pixels from the bottom left, z the depth in front of the camera.
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+			float z = Mathf.Abs(l.z) < 1e-5f ? 1e-5f : l.z;
+			return new Vector3(Screen.width / 2f + l.x * f / z, Screen.height / 2f + l.y * f / z, l.z);
+		}
+		internal bool Sees(Vector3 p)
+		{
+			Vector3 s = WorldToScreenPoint(p);
+			return s.z > nearClipPlane && s.z < farClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+		}
+	}
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+
+		public Material() { name = "Default-Material"; }
+		public Material(Material source)
+		{
+			name = source.name; color = source.color; mainTexture = source.mainTexture;
+			colors = new Dictionary<string, Color>(source.colors);
+			offsets = new Dictionary<string, Vector2>(source.offsets);
+		}
+		public void SetColor(string property, Color c) { if (property == "_Color") color = c; else colors[property] = c; }
+		public Color GetColor(string property)
+		{
+			if (property == "_Color") return color;
+			return colors.TryGetValue(property, out Color c) ? c : new Color(0, 0, 0, 0);
+		}
+		public bool HasProperty(string property) { return property == "_Color" || colors.ContainsKey(property) || offsets.ContainsKey(property); }
+		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
+		public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material sharedMaterial;
+		bool ownMaterial;
+
+		// Like the engine: the first read gives this renderer its own copy of the shared material.
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial) { sharedMaterial = sharedMaterial ? new Material(sharedMaterial) : new Material(); ownMaterial = true; }
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; ownMaterial = false; }
+		}
+		// Enabled and in front of the main camera, within its view.
+		public bool isVisible
+		{
+			get { Camera cam = Camera.main; return enabled && gameObject.IsLive && cam && cam.Sees(transform.position); }
+		}
+		protected internal override void OnCloned(Func<object, object> remap) { ownMaterial = false; }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class LineRenderer : Renderer
+	{
+		public List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
+		public Color startColor = Color.white, endColor = Color.white;
+		public float startWidth = 1, endWidth = 1;
+		public bool useWorldSpace = true;
+
+		public void SetVertexCount(int count)
+		{
+			while (positions.Count < count) positions.Add(Vector3.zero);
+			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
+		}
+		public void SetPosition(int index, Vector3 position)
+		{
+			if (index < 0 || index >= positions.Count) { Engine.Log("LineRenderer.SetPosition index out of bounds!"); return; }
+			positions[index] = position;
+		}
+		public Vector3 GetPosition(int index) { return positions[index]; }
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		protected internal override void OnCloned(Func<object, object> remap)
+		{
+			base.OnCloned(remap);
+			positions = new List<Vector3>(positions);
+		}
+	}
+
+	public class Light : Behaviour
+	{
+		public float intensity = 1, range = 10, spotAngle = 30;
+		public Color color = Color.white;
+	}
+
+	// Emits while emit is on, minEmission..maxEmission particles a second, each living minEnergy..maxEnergy seconds.
+	public class ParticleEmitter : Component
+	{
+		public bool enabled = true, emit = true;
+		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3, minSize = 0.1f, maxSize = 0.1f;
+		List<float> deaths = new List<float>();
+		float owed;
+
+		public int particleCount { get { return deaths.Count; } }
+		public void Emit() { Emit((int)Mathf.Round(Random.Range(minEmission, maxEmission))); }
+		public void Emit(int count) { for (int i = 0; i < count; i++) deaths.Add(Time.time + Random.Range(minEnergy, maxEnergy)); }
+		public void ClearParticles() { deaths.Clear(); owed = 0; }
+
+		protected internal override void EngineUpdate()
+		{
+			deaths.RemoveAll(t => t <= Time.time);
+			if (!enabled || !emit) { owed = 0; return; }
+			owed += Random.Range(minEmission, maxEmission) * Time.deltaTime;
+			int n = (int)owed;
+			owed -= n;
+			Emit(n);
+		}
+		protected internal override void OnCloned(Func<object, object> remap) { deaths = new List<float>(deaths); }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Mesh() { name = "Mesh"; }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh;
+		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+		public AudioClip() { }
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+		// Host: a blank clip of that name lasting that many seconds.
+		public static AudioClip Create(string name, float seconds) { return new AudioClip(name, seconds); }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1;
+		public static bool pause;
+	}
+
+	// Plays in real (unscaled) time; AudioListener.pause holds it unless ignoreListenerPause.
+	public class AudioSource : Behaviour
+	{
+		// Names of the clips played (Play, PlayOneShot, PlayClipAtPoint) since the host last cleared it.
+		public static List<string> Played = new List<string>();
+
+		public AudioClip clip;
+		public float volume = 1, pitch = 1, time;
+		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
+		public int priority = 128;
+		bool playing, paused, begun;
+		float oneShotLeft, lastReal = -1;
+
+		public bool isPlaying { get { return (playing && !paused) || oneShotLeft > 0; } }
+
+		bool Usable(AudioClip c)
+		{
+			if (!c) return false;
+			if (!enabled || !gameObject.activeInHierarchy) { Engine.Log("Can not play a disabled audio source"); return false; }
+			return true;
+		}
+		public void Play()
+		{
+			begun = true;
+			if (paused && playing) { paused = false; return; }
+			if (!Usable(clip)) return;
+			Played.Add(clip.name);
+			playing = true; paused = false; time = 0;
+		}
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { playing = false; paused = false; time = 0; oneShotLeft = 0; }
+		public void Pause() { if (playing) paused = true; }
+		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
+		public void PlayOneShot(AudioClip c, float volumeScale)
+		{
+			if (!Usable(c)) return;
+			Played.Add(c.name);
+			oneShotLeft = Math.Max(oneShotLeft, c.length);
+		}
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { if (c) Played.Add(c.name); }
+
+		protected internal override void EngineUpdate()
+		{
+			float dt = lastReal < 0 ? 0 : Time.realtimeSinceStartup - lastReal;
+			lastReal = Time.realtimeSinceStartup;
+			if (!begun) { begun = true; if (playOnAwake && clip && enabled && !playing) Play(); }
+			if (AudioListener.pause && !ignoreListenerPause) return;
+			oneShotLeft = Math.Max(0, oneShotLeft - dt);
+			if (!playing || paused) return;
+			time += dt * Math.Abs(pitch);
+			float length = clip ? clip.length : 0;
+			if (time < length) return;
+			if (loop && length > 0) time %= length;
+			else if (!loop) { playing = false; time = 0; }
+		}
+		protected internal override void OnCloned(Func<object, object> remap)
+		{
+			begun = playing = paused = false; time = oneShotLeft = 0; lastReal = -1;
+		}
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	// Calls functionName on the animated object when the clip's time passes time.
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName = "";
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length, frameRate = 30;
+		public WrapMode wrapMode;
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		public AnimationClip() { }
+		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		public void AddEvent(AnimationEvent e) { events.Add(e); }
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float speed = 1, time, weight;
+		public int layer;
+		public bool enabled;
+		public WrapMode wrapMode;
+		internal string queuedFrom;
+		internal bool waiting;
+		internal float target, fadeSpeed, queuedFade;
+
+		public AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; wrapMode = clip ? clip.wrapMode : WrapMode.Default; }
+		public float length { get { return clip ? clip.length : 0; } }
+		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
+		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
+		// Like the engine's tracked references: `if (animation["Run"])` tests that the state exists.
+		public static implicit operator bool(AnimationState s) { return !ReferenceEquals(s, null); }
+	}
+
+	// Named states (the host adds clips with AddClip); playing states advance in scaled time each frame.
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		List<AnimationState> states = new List<AnimationState>();
+		bool begun;
+
+		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
+		public void AddClip(AnimationClip clip, string name)
+		{
+			states.RemoveAll(s => s.name == name);
+			states.Add(new AnimationState(clip, name));
+		}
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s ? s.clip : null; }
+		public int GetClipCount() { return states.FindAll(s => s.queuedFrom == null).Count; }
+		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
+		public bool IsPlaying(string name) { return states.Exists(s => s.enabled && (s.name == name || s.queuedFrom == name)); }
+
+		AnimationState Find(string name)
+		{
+			AnimationState s = this[name];
+			if (!s) Engine.Log("The animation state " + name + " could not be played because it couldn't be found!");
+			return s;
+		}
+		static void Halt(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; s.fadeSpeed = 0; s.waiting = false; }
+		void StopOthers(AnimationState keep, PlayMode mode)
+		{
+			foreach (AnimationState s in states) if (s != keep && (mode == PlayMode.StopAll || s.layer == keep.layer)) Halt(s);
+			states.RemoveAll(s => s.queuedFrom != null && !s.enabled && !s.waiting);
+		}
+		void FadeOthers(AnimationState keep, float fade, PlayMode mode)
+		{
+			foreach (AnimationState s in states)
+				if (s != keep && s.enabled && (mode == PlayMode.StopAll || s.layer == keep.layer)) { s.target = 0; s.fadeSpeed = 1 / fade; }
+		}
+
+		public bool Play()
+		{
+			if (!clip) return false;
+			if (!this[clip.name]) AddClip(clip, clip.name);
+			return Play(clip.name);
+		}
+		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
+		public bool Play(string name, PlayMode mode)
+		{
+			AnimationState s = Find(name);
+			if (!s) return false;
+			StopOthers(s, mode);
+			s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0;
+			return true;
+		}
+
+		public void CrossFade(string name) { CrossFade(name, 0.3f, PlayMode.StopSameLayer); }
+		public void CrossFade(string name, float fadeLength) { CrossFade(name, fadeLength, PlayMode.StopSameLayer); }
+		public void CrossFade(string name, float fadeLength, PlayMode mode)
+		{
+			AnimationState s = Find(name);
+			if (s) Fade(s, fadeLength, mode);
+		}
+		void Fade(AnimationState s, float fadeLength, PlayMode mode)
+		{
+			if (fadeLength <= 0) { StopOthers(s, mode); s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0; return; }
+			FadeOthers(s, fadeLength, mode);
+			s.enabled = true; s.waiting = false; s.target = 1; s.fadeSpeed = 1 / fadeLength;
+		}
+
+		// Plays a copy of the state (now, or once the others of its layer have stopped); the copy is removed when done.
+		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return CrossFadeQueued(name, fadeLength, queue, PlayMode.StopSameLayer); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue, PlayMode mode)
+		{
+			AnimationState s = Find(name);
+			if (!s) return null;
+			AnimationState q = s.Copy();
+			q.name = name + " - Queued Clone"; q.queuedFrom = name; q.time = 0; q.weight = 0; q.enabled = false;
+			q.queuedFade = fadeLength;
+			states.Add(q);
+			if (queue == QueueMode.PlayNow) Fade(q, fadeLength, mode);
+			else q.waiting = true;
+			return q;
+		}
+
+		public void Stop() { foreach (AnimationState s in states) Halt(s); states.RemoveAll(s => s.queuedFrom != null); }
+		public void Stop(string name)
+		{
+			foreach (AnimationState s in states) if (s.name == name || s.queuedFrom == name) Halt(s);
+			states.RemoveAll(s => s.queuedFrom != null && !s.enabled);
+		}
+
+		protected internal override void EngineUpdate()
+		{
+			if (!begun) { begun = true; if (playAutomatically && clip && !isPlaying) Play(); }
+			if (!enabled) return;
+			float dt = Time.deltaTime;
+			foreach (AnimationState s in states.ToArray())
+			{
+				if (!s.enabled) continue;
+				if (s.fadeSpeed > 0)
+				{
+					s.weight = Mathf.MoveTowards(s.weight, s.target, s.fadeSpeed * dt);
+					if (s.weight == s.target) s.fadeSpeed = 0;
+					if (s.target == 0 && s.weight == 0) { Halt(s); continue; }
+				}
+				float before = s.time, len = s.length;
+				s.time += dt * s.speed;
+				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				bool repeats = mode == WrapMode.Loop || mode == WrapMode.PingPong;
+				if (s.clip) foreach (AnimationEvent e in s.clip.events.ToArray()) if (Passes(e.time, before, s.time, repeats ? len : 0))
+					gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+				if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, len);
+				else if (!repeats && (s.speed >= 0 ? s.time >= len : s.time <= 0)) Halt(s);
+			}
+			states.RemoveAll(s => s.queuedFrom != null && !s.enabled && !s.waiting);
+			foreach (AnimationState q in states.ToArray())
+				if (q.waiting && !states.Exists(s => s.enabled && s.layer == q.layer)) Fade(q, q.queuedFade, PlayMode.StopSameLayer);
+		}
+		static bool Passes(float at, float from, float to, float period)
+		{
+			float lo = Math.Min(from, to), hi = Math.Max(from, to);
+			if (period <= 0) return lo < at && at <= hi;
+			return Math.Floor((hi - at) / period) > Math.Floor((lo - at) / period);
+		}
+
+		protected internal override void OnCloned(Func<object, object> remap) { states = states.ConvertAll(s => s.Copy()); begun = false; }
+	}
+}
