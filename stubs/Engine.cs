@@ -44,6 +44,15 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray()) if (c is T t && !c.destroyed) yield return t;
 		}
 
+		// Starts over: every object, asset, coroutine and pending destroy or load is dropped.
+		public static void Clear()
+		{
+			foreach (GameObject g in objects.ToArray()) Kill(g);
+			objects.Clear(); destroys.Clear(); routines.Clear();
+			pendingLevel = null;
+			mouseOver = null;
+		}
+
 		public static void LoadScene(string name)
 		{
 			if (!scenes.ContainsKey(name)) { Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }

@@ -284,9 +284,10 @@ namespace UnityEngine
             a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
             a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 
-        /// <summary>Rotates the point v by q (q taken as a unit quaternion).</summary>
+        /// <summary>Rotates the point v by q (normalized first if raw field writes left it off unit length).</summary>
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
+            if (Math.Abs(Dot(q, q) - 1) > 1e-5f) q = Normalize(q);
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);

@@ -313,7 +313,8 @@ namespace UnityEngine
 		internal Transform _parent;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		Quaternion _localRotation = Quaternion.identity;
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = Quaternion.Normalize(value); } }
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Transform parent
