@@ -33,7 +33,8 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			line = line.Trim();
-			if (line == "" || line.StartsWith("#")) continue;
+			if (line == "") continue;
+			if (line.StartsWith("#")) { Console.WriteLine(line); continue; }
 			Console.WriteLine("> " + line);
 			try { Run(line); }
 			catch (Exception ex) { Console.WriteLine("host: " + ex.Message); }
@@ -51,9 +52,8 @@ public static class Program
 		switch (cmd)
 		{
 			case "frames": for (int i = int.Parse(arg); i > 0 && !Application.quit; i--) Engine.Step(Dt); break;
-			case "wait":
-				float until = Time.realtimeSinceStartup + F(arg) - 1e-4f;
-				while (Time.realtimeSinceStartup < until && !Application.quit) Engine.Step(Dt);
+			case "wait": // unscaled time: a paused game (time scale 0) still waits
+				for (int i = (int)Math.Ceiling(F(arg) / Dt - 1e-3); i > 0 && !Application.quit; i--) Engine.Step(Dt);
 				break;
 			case "hold": Input.Hold(arg); break;
 			case "release": Input.Release(arg); break;

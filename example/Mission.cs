@@ -1,0 +1,87 @@
+// The mission scene reached by the survival level's travel point (LoadLevel): two shielded targets to neutralize,
+// a generator to lock and defend, and the mission (Neutralize_Sector12); the player, managers and HUD are the level's.
+using UnityEngine;
+using static Build;
+
+public static class Mission
+{
+	public const string Name = "Sector12";
+
+	static GameObject targetWreck, generatorWreck, bannerText;
+
+	internal static void BuildScene()
+	{
+		Level.Core(false);
+		Make();
+
+		GameObject[] targets = { Target("Target1", new Vector3(-6, 1, 12)), Target("Target2", new Vector3(6, 1, 12)) };
+
+		// The generator: tag ApplyDamage so the player's gun hurts it; its mesh changes at two damage stages.
+		GameObject genObj = Level.Box("Generator", null, new Vector3(0, 1, 22), new Vector3(2, 2, 2));
+		genObj.tag = "ApplyDamage";
+		Add<MeshFilter>(genObj).mesh = new Mesh { name = "Generator" };
+		Audio(genObj);
+		Generator gen = Add<Generator>(genObj);
+		gen.Skin = Skin;
+		gen.generatorLetter = "A";
+		gen.health = 4000;
+		gen.shield = Shield(genObj, 1.5f);
+		gen.wayPoint = Tex("WayPoint", 32, 32);
+		gen.damageSound = Clip("GeneratorDamage", 1);
+		gen.lockDownSound = Clip("GeneratorLockDown", 1.5f);
+		gen.deadReplacement = generatorWreck.transform;
+		gen.guitext = bannerText.transform;
+		gen.stage1 = new Mesh { name = "Generator_Damaged" };
+		gen.stage2 = new Mesh { name = "Generator_Critical" };
+
+		GameObject dropPod = Level.Box("DropPod", null, new Vector3(0, 1.5f, 34), new Vector3(2, 3, 2));
+		GameObject missionObj = Obj("Neutralize_Sector12");
+		Neutralize_Sector12 mission = Add<Neutralize_Sector12>(missionObj);
+		mission.neutrializeTarget = targets;
+		mission.dropPod = dropPod;
+		// defendUnits and attackUnits stay unset: the mission is Complete once the Defend waves have passed.
+	}
+
+	// A neutralize target (tag ApplyDamage) inside its shield; E drops the shield for 5 s.
+	static GameObject Target(string name, Vector3 pos)
+	{
+		GameObject go = Level.Box(name, null, pos, new Vector3(1, 2, 1));
+		go.tag = "ApplyDamage";
+		Neutralize target = Add<Neutralize>(go);
+		target.Skin = Skin;
+		target.health = 200;
+		target.shield = Shield(go, 1.2f);
+		target.wayPoint = Tex("WayPoint", 32, 32);
+		target.damageSound = Clip("TargetDestroyed", 1.5f);
+		target.deadReplacement = targetWreck.transform;
+		return go;
+	}
+
+	static GameObject Shield(GameObject owner, float radius)
+	{
+		GameObject shield = Obj("Shield", owner.transform);
+		Add<SphereCollider>(shield).radius = radius;
+		Add<MeshRenderer>(shield);
+		return shield;
+	}
+
+	// The wrecks left behind and the banner text, made once and kept as prefabs.
+	static void Make()
+	{
+		if (targetWreck) return;
+		targetWreck = Wreck("TargetWreck");
+		generatorWreck = Wreck("GeneratorWreck");
+		bannerText = Obj("MissionBanner");
+		Add<GUIText>(bannerText);
+		Prefab(bannerText);
+	}
+
+	static GameObject Wreck(string name)
+	{
+		GameObject go = Obj(name);
+		Add<MeshRenderer>(go);
+		GameObject smoke = Obj("Smoke", go.transform, new Vector3(0, 1, 0));
+		Add<ParticleEmitter>(smoke);
+		return Prefab(go);
+	}
+}
