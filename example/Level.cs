@@ -13,7 +13,7 @@ public static class Level
 	}
 
 	// The scene's _GameManager and Player, set by Core for the builders that follow it.
-	internal static GameObject gameManager, player;
+	static GameObject gameManager, player;
 
 	static void Survival()
 	{
@@ -239,7 +239,9 @@ public static class Level
 		carried.meleeParticle = P.blood;
 		carried.crossHairGUI = crosshair;
 		Add<PlayerSpecials>(weapons).grenadePrefab = P.grenade;
-		Gun("Pistol", "Pistol_", gunTypes.semiAutomatic, 25, 0.2f, 12, 96, 1.2f, 750, Color.yellow).transform.parent = weapons.transform;
+		Transform pistol = Gun("Pistol", "Pistol_", gunTypes.semiAutomatic, 25, 0.2f, 12, 96, 1.2f, 750, Color.yellow).transform;
+		pistol.parent = weapons.transform;
+		pistol.localPosition = V(0.2f, -0.2f, 0.3f);
 
 		gm.player = player;
 		body.healthLeft = 0;
@@ -474,7 +476,7 @@ public static class Level
 
 	// ---- prefabs, made once (in the first scene built) and kept as assets ----
 
-	static class P
+	internal static class P
 	{
 		internal static GameObject bullet, trail, sparks, dirt, snow, blood, headshotFx, teleport, unlockFx, decal, remains,
 			explosion, grenade, bannerText, emptyItem, shotgun, rifle, slicer, dasher, zapper, slicerElite, dasherElite, zapperElite;
@@ -540,9 +542,10 @@ public static class Level
 		nade.wayPoint = Tex("GrenadeMarker", 32, 32);
 		Prefab(P.grenade);
 
-		// The banner text (wave cleared, generator lost).
+		// The banner text (wave cleared, generator lost), gone some seconds after it has faded.
 		P.bannerText = Obj("BannerText");
 		Add<GUIText>(P.bannerText);
+		Add<Destroy>(P.bannerText).destroyTime = 5;
 		Prefab(P.bannerText);
 
 		P.emptyItem = Prefab(Obj("EmptySlot"));

@@ -7,7 +7,7 @@ public static class Mission
 {
 	public const string Name = "Sector12";
 
-	static GameObject targetWreck, generatorWreck, bannerText;
+	static GameObject targetWreck, generatorWreck;
 
 	internal static void BuildScene()
 	{
@@ -30,7 +30,7 @@ public static class Mission
 		gen.damageSound = Clip("GeneratorDamage", 1);
 		gen.lockDownSound = Clip("GeneratorLockDown", 1.5f);
 		gen.deadReplacement = generatorWreck.transform;
-		gen.guitext = bannerText.transform;
+		gen.guitext = Level.P.bannerText.transform;
 		gen.stage1 = new Mesh { name = "Generator_Damaged" };
 		gen.stage2 = new Mesh { name = "Generator_Critical" };
 
@@ -65,15 +65,12 @@ public static class Mission
 		return shield;
 	}
 
-	// The wrecks left behind and the banner text, made once and kept as prefabs.
+	// The wrecks left behind, made once and kept as prefabs.
 	static void Make()
 	{
 		if (targetWreck) return;
 		targetWreck = Wreck("TargetWreck");
 		generatorWreck = Wreck("GeneratorWreck");
-		bannerText = Obj("MissionBanner");
-		Add<GUIText>(bannerText);
-		Prefab(bannerText);
 	}
 
 	static GameObject Wreck(string name)

@@ -26,7 +26,7 @@ public static class Program
 		Input.Bind("tab", "Toggle Weapon");
 
 		MenuScenes.Register();
-		//Level.Register();
+		Level.Register();
 		Engine.LoadScene("MainMenu");
 
 		string line;
@@ -79,7 +79,7 @@ public static class Program
 		}
 	}
 
-	// The walk there: the player stands 2 units from the object (on its own ground level), facing it.
+	// The walk there: the player stands 1.5 units from the object (on its own ground level), facing it.
 	static void At(string name)
 	{
 		GameObject target = GameObject.Find(name);
@@ -91,7 +91,7 @@ public static class Program
 		if (away.magnitude < 0.01f) away = new Vector3(target.transform.forward.x, 0, target.transform.forward.z);
 		if (away.magnitude < 0.01f) away = new Vector3(0, 0, -1);
 		away = away.normalized;
-		player.transform.position = new Vector3(t.x + away.x * 2, p.y, t.z + away.z * 2);
+		player.transform.position = new Vector3(t.x + away.x * 1.5f, p.y, t.z + away.z * 1.5f);
 		float yaw = Mathf.Atan2(-away.x, -away.z) * Mathf.Rad2Deg;
 		player.transform.rotation = Quaternion.AngleAxis(yaw, Vector3.up);
 		foreach (MouseLook look in Engine.All<MouseLook>().Where(l => l.transform.root == player.transform))

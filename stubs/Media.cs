@@ -189,7 +189,9 @@ namespace UnityEngine
 		public static List<string> Played = new List<string>();
 
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, time;
+		float _volume = 1;
+		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
+		public float pitch = 1, time;
 		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
 		public int priority = 128;
 		bool playing, paused, begun;
