@@ -44,11 +44,11 @@ namespace UnityEngine
 				foreach (Component c in g.components.ToArray()) if (c is T t && !c.destroyed) yield return t;
 		}
 
-		// Starts over: every object, asset, coroutine and pending destroy or load is dropped.
+		// Starts over: every scene object (kept ones too), coroutine and pending destroy or load is dropped; assets stay.
 		public static void Clear()
 		{
-			foreach (GameObject g in objects.ToArray()) Kill(g);
-			objects.Clear(); destroys.Clear(); routines.Clear();
+			foreach (GameObject g in objects.ToArray()) if (!g.IsAsset) Kill(g);
+			destroys.Clear(); routines.Clear();
 			pendingLevel = null;
 			mouseOver = null;
 		}
