@@ -152,8 +152,9 @@ public static class Level
 
 		Add<Fade>(Obj("Fade"));
 
-		// The HUD: corner frames, the bars, the crosshair, the level-up flash and the info window.
-		GameObject hud = Obj("HUD");
+		// The HUD: corner frames, the bars, the crosshair, the level-up flash and the info window. Its GUITextures sit
+		// at the screen's centre (viewport 0.5, 0.5), the flash at the bottom centre: their insets are set from there.
+		GameObject hud = Obj("HUD", null, V(0.5f, 0.5f, 0));
 		HUD frames = Add<HUD>(hud);
 		frames.BottomLeft = Tex("HUD_BottomLeft", 172, 117);
 		frames.BottomRight = Tex("HUD_BottomRight", 172, 117);
@@ -173,6 +174,7 @@ public static class Level
 
 		GUITexture flashTex = GuiTex("LevelUpFlash", hud, "LevelUp1", new Rect(-128, 0, 256, 190));
 		flashTex.enabled = false;
+		flashTex.transform.localPosition = V(0, -0.5f, 0);
 		AnimatedGUI flash = Add<AnimatedGUI>(flashTex.gameObject);
 		Audio(flashTex.gameObject);
 		flash.sound = Clip("LevelUpFlash", 1);

@@ -9,9 +9,9 @@ public static class Program
 	const float Dt = 0.05f;
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-	public static void Main()
+	// The input manager: keys and mouse buttons to the buttons the scripts read.
+	public static void Keys()
 	{
-		// The input manager: keys and mouse buttons to the buttons the scripts read.
 		Input.Bind("e", "Interact");
 		Input.Bind("r", "Reload");
 		Input.Bind("space", "Jump");
@@ -24,7 +24,11 @@ public static class Program
 		Input.Bind("q", "Melee");
 		Input.Bind("f", "Grenade");
 		Input.Bind("tab", "Toggle Weapon");
+	}
 
+	public static void Main()
+	{
+		Keys();
 		MenuScenes.Register();
 		Level.Register();
 		Engine.LoadScene("MainMenu");
@@ -125,9 +129,13 @@ public static class Program
 			Console.WriteLine("  " + d.kind + on + " \"" + d.text.Replace("\n", "\\n") + "\"" + style + " " + Colour(d.color)
 				+ " @" + N(d.rect.x) + "," + N(d.rect.y) + " " + N(d.rect.width) + "x" + N(d.rect.height));
 		}
-		foreach (GUITexture g in Engine.All<GUITexture>())
+		foreach (GUITexture g in Engine.All<GUITexture>()) // placed at its viewport position plus its pixel inset
 			if (g.enabled)
-				Console.WriteLine("  guitexture " + g.name + " \"" + (g.texture ? g.texture.name : "") + "\" " + Colour(g.color) + " width " + N(g.pixelInset.width));
+			{
+				Rect r = g.pixelInset;
+				float x = g.transform.position.x * Screen.width + r.x, y = Screen.height - (g.transform.position.y * Screen.height + r.y + r.height);
+				Console.WriteLine("  guitexture " + g.name + " \"" + (g.texture ? g.texture.name : "") + "\" " + Colour(g.color) + " @" + N(x) + "," + N(y) + " " + N(r.width) + "x" + N(r.height));
+			}
 		foreach (GUIText g in Engine.All<GUIText>())
 			if (g.enabled && g.text != "") Console.WriteLine("  guitext " + g.name + " \"" + g.text.Replace("\n", "\\n") + "\"");
 		foreach (TextMesh m in Engine.All<TextMesh>())

@@ -224,9 +224,13 @@ namespace UnityEngine
 			foreach (GameObject g in objects) g.components.ForEach(c => { if (c is MonoBehaviour mb) mb.routines.RemoveAll(r => r.done); });
 			Each("LateUpdate");
 			MouseEvents();
-			GUI.BeginPass();
-			Each("OnGUI", GUI.ResetState);
-			GUI.EndPass();
+			// A frame with the host's input has its event pass first, then the repaint pass that shows its result.
+			for (int pass = GUI.Pending ? 2 : 1; pass > 0; pass--)
+			{
+				GUI.BeginPass();
+				Each("OnGUI", GUI.ResetState);
+				GUI.EndPass();
+			}
 			foreach (var d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); Kill(d.Key); }
 			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadScene(level); }

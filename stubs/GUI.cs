@@ -81,6 +81,7 @@ namespace UnityEngine
 		public static void Click(string text) { queuedClicks.Add(text); }
 		// Host: the index-th HorizontalScrollbar (0-based, in pass order) of the next pass returns value.
 		public static void SetScrollbar(int index, float value) { queuedScrolls[index] = value; }
+		internal static bool Pending { get { return queuedClicks.Count > 0 || queuedScrolls.Count > 0; } }
 
 		public static void BeginPass()
 		{
