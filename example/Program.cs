@@ -137,7 +137,7 @@ public static class Program
 				Console.WriteLine("  guitexture " + g.name + " \"" + (g.texture ? g.texture.name : "") + "\" " + Colour(g.color) + " @" + N(x) + "," + N(y) + " " + N(r.width) + "x" + N(r.height));
 			}
 		foreach (GUIText g in Engine.All<GUIText>())
-			if (g.enabled && g.text != "") Console.WriteLine("  guitext " + g.name + " \"" + g.text.Replace("\n", "\\n") + "\"");
+			if (g.enabled && g.text != "") Console.WriteLine("  guitext " + g.name + " \"" + g.text.Replace("\n", "\\n") + "\" " + Colour(g.material.color) + " size " + g.fontSize);
 		foreach (TextMesh m in Engine.All<TextMesh>())
 			if (m.text != "") Console.WriteLine("  textmesh " + m.name + " \"" + m.text.Replace("\n", "\\n") + "\"");
 	}

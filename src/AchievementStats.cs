@@ -72,7 +72,7 @@ public class AchievementStats : MonoBehaviour
 		
 		// Leftover experience above the threshold is not carried over; everything is added to the
 		// total and Experiance restarts at 0.
-		if(Experiance >= NextLevelExperiance && level <= 4)
+		if(Experiance >= NextLevelExperiance && level < 4)
 		{
 			NextLevel();
 			totalExperiance = totalExperiance + Experiance;
