@@ -24,7 +24,7 @@ public static class Mission
 		Generator gen = Add<Generator>(genObj);
 		gen.Skin = Skin;
 		gen.generatorLetter = "A";
-		gen.health = 4000;
+		gen.health = 3500;
 		gen.shield = Shield(genObj, 1.5f);
 		gen.wayPoint = Tex("WayPoint", 32, 32);
 		gen.damageSound = Clip("GeneratorDamage", 1);
@@ -33,6 +33,14 @@ public static class Mission
 		gen.guitext = Level.P.bannerText.transform;
 		gen.stage1 = new Mesh { name = "Generator_Damaged" };
 		gen.stage2 = new Mesh { name = "Generator_Critical" };
+
+		// A wall rifle: the pistol alone cannot bring the generator (3500) down.
+		GameObject wall = Level.Box("PickupWeapon", null, new Vector3(-6, 1, 22), new Vector3(1, 1, 0.2f));
+		PickupWeapon rifle = Add<PickupWeapon>(wall);
+		rifle.Skin = Skin;
+		rifle.gunPlayerPrefab = Level.P.rifle;
+		rifle.pickupAudio = Clip("WeaponPickup", 0.5f);
+		rifle.itemName = "Rifle";
 
 		GameObject dropPod = Level.Box("DropPod", null, new Vector3(0, 1.5f, 34), new Vector3(2, 3, 2));
 		GameObject missionObj = Obj("Neutralize_Sector12");

@@ -1,0 +1,403 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The survival level's machines and menus, and the mission, as the player works them from the host's scenes.
+public class LevelJobsTests
+{
+	static T One<T>() where T : Component { return Engine.All<T>().First(); }
+	static InventorySystem Inventory { get { return One<InventorySystem>(); } }
+	static Guns Gun { get { return One<PlayerWeapons>().gunEquipped.GetComponent<Guns>(); } }
+	static Color ColourOf(string text) { return GUI.LastPass.Last(d => d.text == text).color; }
+	static MouseLook Look(Axes axis) { return Engine.All<MouseLook>().First(l => l.Axis == axis); }
+
+	// The host's `at`: the player 1.5 units in front of the object, facing it.
+	static void At(string name)
+	{
+		Transform p = One<Player>().transform, t = GameObject.Find(name).transform;
+		Vector3 away = p.position - t.position;
+		away.y = 0;
+		away = away.normalized;
+		p.position = new Vector3(t.position.x + away.x * 1.5f, p.position.y, t.position.z + away.z * 1.5f);
+		Look(Axes.MouseX).rotationX = Mathf.Atan2(-away.x, -away.z) * Mathf.Rad2Deg;
+		Look(Axes.MouseY).rotationY = 0;
+		Host.Frames(1);
+	}
+
+	static void Hold(string key, int frames) { Input.Hold(key); Host.Frames(frames); Input.Release(key); Host.Frames(1); }
+
+	// The survival level at this difficulty, the gun drawn; with waves on, or without the spawner (its prefab kept).
+	static GameObject Level(int difficulty, bool waves = false)
+	{
+		Host.Level(difficulty);
+		Host.Frames(20); // past the first second: a shop opened sooner shuts at once (no hit yet reads as a hit at 0 s)
+		l spawner = One<l>();
+		GameObject enemy = spawner.enemyToSpawn[0];
+		if (!waves) Object.Destroy(spawner.gameObject);
+		return enemy;
+	}
+
+	[Fact]
+	public void AimingZoomsSteadiesShrinksTheCrosshairAndHalvesTheLook()
+	{
+		GameObject enemy = Level(2);
+		WeaponSettings aim = Gun.GetComponent<WeaponSettings>();
+		GUITexture crosshair = One<PlayerWeapons>().crossHairGUI;
+		Input.Hold("mouse 1");
+		Host.Frames(10);
+		Assert.True(Camera.main.fieldOfView < 41 && aim.aiming && aim.GunInnacuracy == aim.GunInnacuracyAim);
+		Assert.True(crosshair.pixelInset.width < 64);
+		Assert.Equal(5f, Look(Axes.MouseX).sensitivityX);
+		Assert.Equal(1f, Look(Axes.MouseY).sensitivityY);
+		float yaw = Look(Axes.MouseX).rotationX;
+		Input.SetAxis("Mouse X", 1);
+		Host.Frames(1);
+		Input.SetAxis("Mouse X", 0);
+		Assert.Equal(yaw + 5, Look(Axes.MouseX).rotationX, 3);
+		Input.Release("mouse 1");
+		Host.Frames(10);
+		Assert.True(Camera.main.fieldOfView == 70 && !aim.aiming && aim.GunInnacuracy == aim.GunInnacuracyHip);
+		Assert.Equal(64f, crosshair.pixelInset.width);
+		Assert.Equal(10f, Look(Axes.MouseX).sensitivityX);
+
+		// An enemy in the sights turns the crosshair red.
+		Assert.Equal(Color.white, crosshair.color);
+		Transform cam = Camera.main.transform;
+		Object.Instantiate(enemy, cam.position + cam.forward * 4 - Vector3.up * 0.8f, Quaternion.identity);
+		Host.Frames(1);
+		Assert.Equal(Color.red, crosshair.color);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void GrenadeIsThrownDetonatesHurtsAroundAndShakesTheCamera()
+	{
+		GameObject prefab = Level(2);
+		PlayerSpecials specials = One<PlayerSpecials>();
+		Transform player = One<Player>().transform;
+		AiEnemy enemy = ((GameObject)Object.Instantiate(prefab, player.position + player.forward * 5, Quaternion.identity)).GetComponent<AiEnemy>();
+		Host.Press("f");
+		Host.Press("f"); // one throw a second
+		Assert.Equal(2, specials.grenades);
+		Assert.Single(Engine.All<Grenade>());
+		bool shook = false;
+		for (int i = 0; i < 60; i++) { Host.Frames(1); shook |= Camera.main.transform.localPosition.x != 0; }
+		Assert.Contains("Explosion", AudioSource.Played);
+		Assert.True(!enemy || enemy.hitPoints < 100);
+		Assert.True(shook && Camera.main.transform.localPosition.x == 0);
+		Assert.Empty(Engine.All<Grenade>());
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void ShopSellsAnUpgradeIntoTheLevelTwoSlotRefillsAndLocksShootingAndLook()
+	{
+		Level(2);
+		AchievementStats stats = One<AchievementStats>();
+		stats.NextLevel();
+		stats.NextLevel(); // level 2 opens a slot (and pays 2000)
+		Assert.Equal(1, Inventory.inventorySizeX);
+		One<PlayerSpecials>().grenades = 1;
+		At("UpgradeMachine");
+		Host.Press("e");
+		Host.Frames(1);
+		Assert.True(Host.Shows("Upgrade Limit: 1") && Host.Shows("Credits: 2500c") && Host.Shows("1000c"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(Look(Axes.MouseX).enabled || Look(Axes.MouseY).enabled || One<PlayerWeapons>().allowShoot);
+
+		Host.Click("ArmourIcon");
+		Host.Frames(1);
+		Assert.Equal("Armour", Inventory.items.Single().ItemName);
+		Assert.True(Host.Shows("Credits: 1500c"));
+		Assert.False(Host.Shows("ArmourIcon")); // sold: its place shows the empty slot
+		Assert.Equal(Color.grey, ColourOf("AdrenalineIcon")); // the only slot is taken
+		Host.Click("AmmoIcon");
+		Host.Click("GrenadesIcon");
+		Host.Frames(1);
+		Assert.Equal(Gun.maxAmmo, Gun.ammo);
+		Assert.Equal(3, One<PlayerSpecials>().grenades);
+		Assert.True(Host.Shows("Credits: 0c"));
+		Assert.Equal(Color.grey, ColourOf("AmmoIcon"));
+
+		TextMesh clip = Gun.GetComponentInChildren<TextMesh>();
+		Host.Press("mouse 0");
+		Assert.Equal(Gun.bulletsPerClip.ToString(), clip.text);
+		Host.Click("Close");
+		Host.Frames(1);
+		Assert.True(Time.timeScale == 1 && Look(Axes.MouseX).enabled && One<PlayerWeapons>().allowShoot);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void WallWeaponSellsItsGunThenItsAmmo()
+	{
+		Level(2);
+		At("PickupWeapon");
+		Assert.True(Host.Shows("Hold [E] Buy Shotgun 500c"));
+		Hold("e", 11);
+		Assert.Equal("Shotgun(Clone)", Gun.name);
+		Assert.Equal(0, Inventory.playerCredits);
+		Assert.Equal(Color.red, ColourOf("Hold [E] Buy Ammo 250c"));
+		Inventory.playerCredits = 250;
+		Hold("e", 11);
+		Assert.Equal(Gun.maxAmmo, Gun.ammo);
+		Assert.Equal(0, Inventory.playerCredits);
+		Assert.Contains("WeaponPickup", AudioSource.Played);
+		Assert.Empty(World.Log);
+	}
+
+	// The box after it has moved in (Start), showing only the named roll; the player paying for a roll.
+	static Randomiser Roll(string only)
+	{
+		Randomiser box = One<Randomiser>();
+		box.weaponArray = box.weaponArray.Where(w => w.name == only).ToArray();
+		Host.Wait(4.5f);
+		Inventory.playerCredits = box.price;
+		At("Randomiser");
+		Hold("e", 11);
+		Assert.Equal(0, Inventory.playerCredits);
+		Host.Wait(5.5f);
+		return box;
+	}
+
+	[Fact]
+	public void MysteryBoxRollsAndTheRollIsCollected()
+	{
+		Level(1);
+		Randomiser box = Roll("Rifle");
+		Assert.Equal(700, box.price);
+		Assert.True(Host.Shows("Hold [E] Collect"));
+		Hold("e", 11);
+		Assert.Equal("Rifle(Clone)", Gun.name);
+		Assert.Equal(1, PlayerPrefs.GetFloat("Mystery"));
+		Assert.Contains("BoxGenerate", AudioSource.Played);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void MysteryBoxRespawnRefundsAndMovesAndTheSunflowerIsATrophy()
+	{
+		Level(1);
+		Randomiser box = Roll("reSpawn");
+		Assert.Equal(700, Inventory.playerCredits);
+		AudioSource.Played.Clear();
+		Host.Wait(4.5f);
+		Assert.Contains("BoxTeleport", AudioSource.Played);
+		Assert.Contains(box.spawnLocations, s => s.transform.position == box.transform.position);
+
+		Level(1);
+		Roll("The_Sunflower");
+		Assert.Equal(1, PlayerPrefs.GetFloat("Gardener"));
+		Hold("e", 11); // nothing to collect: the gun stays
+		Assert.Equal("Pistol", Gun.name);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void TurretIsBoughtTurnsToEnemiesShootsThemAndRecharges()
+	{
+		GameObject prefab = Level(2);
+		Inventory.playerCredits = 750;
+		At("Turret");
+		Assert.True(Host.Shows("Hold [E] Activate Turret - 750c"));
+		Hold("e", 11);
+		Assert.Equal(0, Inventory.playerCredits);
+		Assert.Contains("TurretUnlock", AudioSource.Played);
+		Turret turret = One<Turret>();
+		AiEnemy enemy = ((GameObject)Object.Instantiate(prefab, turret.transform.position + new Vector3(0, 0.5f, 10), Quaternion.identity)).GetComponent<AiEnemy>();
+		Host.Frames(3);
+		Assert.True(Vector3.Angle(turret.turretSpin.forward, Vector3.forward) < 45);
+		for (int i = 0; i < 40 && enemy; i++) Host.Frames(1);
+		Assert.False(enemy);
+		Assert.Contains("TurretShoot", AudioSource.Played);
+		Host.Frames(6);
+		Assert.Empty(Engine.All<SimpleBullet>()); // its bullet lasts distance/200 s, not the default second
+		Host.Wait(60);
+		Assert.True(Host.Shows("Turret Recharging"));
+		Host.Wait(15);
+		Assert.True(Host.Shows("Hold [E] Activate Turret - 750c"));
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void LockedDoorAndBarrierAreBoughtAndAddSpawnPointsTheDoorOpensAndShuts()
+	{
+		Level(2, true);
+		l spawner = One<l>();
+		Inventory.playerCredits = 2500;
+		At("Door");
+		Assert.True(Host.Shows("Hold [E] Unlock 1000c"));
+		Hold("e", 10);
+		Assert.Equal(1500, Inventory.playerCredits);
+		Assert.Contains(spawner.spawnLocations, s => s.name == "DoorSpawn");
+		Assert.True(Host.Shows("[E] To Open"));
+		AudioSource.Played.Clear();
+		Host.Press("e");
+		Assert.Equal(new[] { "DoorOpen" }, AudioSource.Played);
+		At("Speaker");
+		Host.Wait(4);
+		Assert.Contains("DoorClose", AudioSource.Played);
+
+		At("UnlockableBarrier");
+		Assert.True(Host.Shows("Hold [E] Unlock 1500c"));
+		Hold("e", 11);
+		Assert.Equal(0, Inventory.playerCredits);
+		Assert.Null(GameObject.Find("UnlockableBarrier"));
+		Assert.Contains(spawner.spawnLocations, s => s.name == "BarrierSpawn");
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void PauseMenuOptionsAreSavedAndPushedToTheCameraAndQuitGoesToTheMenu()
+	{
+		Level(2);
+		Host.Press("p");
+		Assert.True(Host.Shows("PAUSED") && Time.timeScale == 0);
+		Host.Click("Achievements");
+		Assert.True(Host.Shows("Achievements  0/1000c") && Host.Shows("Mystery"));
+		Host.Click("BACK");
+		Host.Click("Controls");
+		Assert.Contains(GUI.LastPass, d => d.text.Contains("[WASD]"));
+		Host.Click("Back");
+		Host.Click("Settings");
+		GUI.SetScrollbar(0, 15);
+		GUI.SetScrollbar(1, 4);
+		GUI.SetScrollbar(3, 0.5f);
+		Host.Click("Invert Mouse");
+		Assert.Equal(15, PlayerPrefs.GetFloat("SensitivityX"));
+		Assert.Equal(4, PlayerPrefs.GetFloat("SensitivityY"));
+		Assert.Equal(1, PlayerPrefs.GetFloat("toggleMouseInvert"));
+		Host.Click("Back");
+		Host.Click("Resume");
+		Host.Frames(1);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(0.5f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
+		Assert.Equal(15f, Look(Axes.MouseX).sensitivityX);
+		Assert.Equal(4f, Look(Axes.MouseY).sensitivityY);
+		Input.SetAxis("Mouse Y", 1);
+		Host.Frames(1);
+		Input.SetAxis("Mouse Y", 0);
+		Assert.Equal(-4f, Look(Axes.MouseY).rotationY, 3); // inverted
+
+		Host.Press("p");
+		Host.Click("Quit");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void MissionIsReachedByTravelTargetsAreNeutralizedAndTheStagesPass()
+	{
+		Level(2);
+		At("Travel");
+		Host.Press("e");
+		Host.Frames(10);
+		Assert.Equal("Sector12", Application.loadedLevelName);
+		Neutralize_Sector12 mission = One<Neutralize_Sector12>();
+		Neutralize target = GameObject.Find("Target1").GetComponent<Neutralize>();
+		At("Target1");
+		Host.Press("mouse 0");
+		Host.Frames(5);
+		Assert.Equal(200, target.health); // the shield takes the shot
+		Host.Press("e");
+		Assert.False(target.shield.activeSelf);
+		for (int i = 0; i < 12 && target; i++) { Host.Press("mouse 0"); Host.Frames(4); }
+		Assert.False(target);
+		Assert.NotNull(GameObject.Find("TargetWreck(Clone)"));
+		Host.Frames(1);
+		Assert.Equal(sector12Stage.Defend, mission.missionStage);
+		Host.Wait(31);
+		Assert.Equal(sector12Stage.Complete, mission.missionStage);
+
+		Generator generator = One<Generator>();
+		At("Generator");
+		Host.Press("e");
+		Assert.True(generator.lockDown && generator.shield.activeSelf);
+		Assert.Contains("GeneratorLockDown", AudioSource.Played);
+		Host.Press("mouse 0");
+		Host.Frames(5);
+		Assert.Equal(3500, generator.health);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void GeneratorDamageStagesSoundAndItsLoss()
+	{
+		Host.Load(Mission.Name);
+		Generator generator = One<Generator>();
+		MeshFilter mesh = generator.GetComponent<MeshFilter>();
+		generator.ApplyDamage(500);
+		Assert.Equal("Generator", mesh.mesh.name); // 3000 is in neither stage
+		generator.ApplyDamage(1);
+		Assert.Equal("Generator_Damaged", mesh.mesh.name);
+		Assert.Contains("GeneratorDamage", AudioSource.Played);
+		generator.ApplyDamage(1000);
+		Assert.Equal("Generator_Critical", mesh.mesh.name);
+		generator.ApplyDamage(1999);
+		Host.Frames(1);
+		Assert.False(generator);
+		Assert.Equal("Generator Lost", GameObject.Find("BannerText(Clone)").GetComponent<GUIText>().text);
+		Assert.NotNull(GameObject.Find("GeneratorWreck(Clone)"));
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void NeutralizeShieldDropsForFiveSecondsOnly()
+	{
+		Host.Load(Mission.Name);
+		Neutralize target = GameObject.Find("Target2").GetComponent<Neutralize>();
+		At("Target2");
+		target.ApplyDamage(50);
+		Assert.Equal(200, target.health);
+		Host.Press("e");
+		Host.Wait(4.9f);
+		Assert.False(target.shield.activeSelf);
+		target.ApplyDamage(50);
+		Assert.Equal(150, target.health);
+		Host.Wait(0.2f);
+		Assert.True(target.shield.activeSelf);
+		target.ApplyDamage(50);
+		Assert.Equal(150, target.health);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void ShopGreysAndRefusesWithoutASlotOrCreditsAndChargesNothingForFullRefills()
+	{
+		Level(2);
+		At("UpgradeMachine");
+		Host.Press("e");
+		Host.Frames(1);
+		Assert.True(Host.Shows("Upgrade Limit: 0"));
+		Assert.Equal(Color.grey, ColourOf("ArmourIcon")); // no slot yet
+		Assert.Equal(Color.grey, ColourOf("AmmoIcon")); // 750c against 500c
+		Host.Click("ArmourIcon");
+		Host.Click("AmmoIcon");
+		Assert.Empty(Inventory.items);
+		Assert.Equal(500, Inventory.playerCredits);
+		Inventory.playerCredits = 1000;
+		Host.Click("GrenadesIcon"); // already full
+		Assert.Equal(1000, Inventory.playerCredits);
+		One<Player>().lastHit = (int)Time.time; // a hit closes the shop
+		Host.Frames(1);
+		Assert.False(One<UpgradeMachine>().doWindow);
+		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void HoldingInteractUnderHalfASecondBuysNothing()
+	{
+		Level(2, true);
+		Inventory.playerCredits = 5000;
+		foreach (string machine in new[] { "PickupWeapon", "Turret", "Door", "UnlockableBarrier" })
+		{
+			At(machine);
+			Hold("e", 8);
+			Hold("e", 8);
+			Assert.Equal(5000, Inventory.playerCredits);
+		}
+		Hold("e", 11);
+		Assert.Equal(3500, Inventory.playerCredits);
+		Assert.Empty(World.Log);
+	}
+}
