@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static Action<string> Log = Console.WriteLine;
 
 		public static void RegisterScene(string name, Action build) { sceneNames.Add(name); scenes[name] = build; }
-		public static int SceneIndex(string name) { return sceneNames.IndexOf(name); }
 		public static string SceneName(int index) { return sceneNames[index]; }
 		// Keeps an object as a prefab: outside the scene, no messages, found by no Find, kept across loads.
 		public static T Asset<T>(T obj) where T : Object
@@ -97,7 +96,6 @@ namespace UnityEngine
 			c.awoken = true;
 			Call(mb, "Awake", null, false);
 			Call(mb, "Main", null, false);
-			if (mb.enabled) Call(mb, "OnEnable", null, false);
 		}
 
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -244,7 +242,6 @@ namespace UnityEngine
 			RaycastHit hit;
 			if (cam && Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, Mathf.Infinity)) over = hit.collider.gameObject;
 			if (mouseOver && mouseOver != over) mouseOver.Deliver("OnMouseExit", null);
-			if (over && over != mouseOver) over.Deliver("OnMouseEnter", null);
 			mouseOver = over;
 			if (!over) return;
 			over.Deliver("OnMouseOver", null);
@@ -254,7 +251,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1;
 		public static int frameCount;
 	}
 
@@ -285,20 +282,15 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetButtonUp(string name) { return up.Contains(name); }
-		public static bool GetKey(string name) { return held.Contains(name); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetKeyUp(string name) { return up.Contains(name); }
 		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains("mouse " + button); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
 	}
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
@@ -307,9 +299,9 @@ namespace UnityEngine
 		public static bool fullScreen, lockCursor;
 		public static Resolution[] resolutions =
 		{
-			new Resolution { width = 800, height = 600, refreshRate = 60 },
-			new Resolution { width = 1280, height = 720, refreshRate = 60 },
-			new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+			new Resolution { width = 800, height = 600 },
+			new Resolution { width = 1280, height = 720 },
+			new Resolution { width = 1920, height = 1080 },
 		};
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
@@ -338,34 +330,25 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return Engine.resources.TryGetValue(path, out Object o) ? o : null; }
-		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
 	}
 
 	public static class Debug
 	{
-		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Engine.Log("Error: " + message); }
-		public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 
 	public static class Gizmos
 	{
-		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 	}
 
-	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+	public enum QualityLevel { Good = 3, Beautiful = 4 }
 	public static class QualitySettings
 	{
 		public static QualityLevel currentLevel = QualityLevel.Good;

@@ -12,39 +12,18 @@ namespace UnityEngine
 		public Texture image;
 		public string tooltip = "";
 
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text ?? ""; }
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) : this(text) { this.image = image; }
-		public GUIContent(string text, string tooltip) : this(text) { this.tooltip = tooltip ?? ""; }
-		public GUIContent(Texture image, string tooltip) : this(image) { this.tooltip = tooltip ?? ""; }
 		public GUIContent(string text, Texture image, string tooltip) : this(text, image) { this.tooltip = tooltip ?? ""; }
-	}
-
-	public class GUIStyleState
-	{
-		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	// A style is known by its name (the skin's custom style of that name); drawing keeps only the name.
 	public class GUIStyle
 	{
 		public string name = "";
-		public int fontSize;
-		public bool wordWrap;
-		public GUIStyleState normal = new GUIStyleState();
 
-		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name ?? ""; }
-		public GUIStyle(GUIStyle other)
-		{
-			if (other == null) return;
-			name = other.name; fontSize = other.fontSize; wordWrap = other.wordWrap;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-		}
-		public static implicit operator GUIStyle(string name) { return new GUIStyle(name); }
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public class GUISkin : Object { }
@@ -129,22 +108,15 @@ namespace UnityEngine
 
 		public static void Label(Rect r, string text) { Label(r, C(text), null); }
 		public static void Label(Rect r, Texture image) { Label(r, C(image), null); }
-		public static void Label(Rect r, GUIContent content) { Label(r, content, null); }
 		public static void Label(Rect r, string text, GUIStyle style) { Label(r, C(text), style); }
-		public static void Label(Rect r, Texture image, GUIStyle style) { Label(r, C(image), style); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { Record("label", content, style, r); }
 
 		public static void Box(Rect r, string text) { Box(r, C(text), null); }
-		public static void Box(Rect r, Texture image) { Box(r, C(image), null); }
-		public static void Box(Rect r, GUIContent content) { Box(r, content, null); }
-		public static void Box(Rect r, string text, GUIStyle style) { Box(r, C(text), style); }
 		public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("box", content, style, r); }
 
-		public static bool Button(Rect r, string text) { return Button(r, C(text), null); }
 		public static bool Button(Rect r, Texture image) { return Button(r, C(image), null); }
 		public static bool Button(Rect r, GUIContent content) { return Button(r, content, null); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, C(text), style); }
-		public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, C(image), style); }
 		public static bool Button(Rect r, GUIContent content, GUIStyle style)
 		{
 			Record("button", content, style, r);
@@ -152,8 +124,6 @@ namespace UnityEngine
 		}
 
 		public static bool Toggle(Rect r, bool value, string text) { return Toggle(r, value, C(text), null); }
-		public static bool Toggle(Rect r, bool value, Texture image) { return Toggle(r, value, C(image), null); }
-		public static bool Toggle(Rect r, bool value, GUIContent content) { return Toggle(r, value, content, null); }
 		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return Toggle(r, value, C(text), style); }
 		public static bool Toggle(Rect r, bool value, GUIContent content, GUIStyle style)
 		{
@@ -185,8 +155,6 @@ namespace UnityEngine
 
 		// The window's function runs at once; controls inside keep their window-relative rects.
 		public static Rect Window(int id, Rect r, WindowFunction func, string text) { return Window(id, r, func, C(text), null); }
-		public static Rect Window(int id, Rect r, WindowFunction func, Texture image) { return Window(id, r, func, C(image), null); }
-		public static Rect Window(int id, Rect r, WindowFunction func, GUIContent content) { return Window(id, r, func, content, null); }
 		public static Rect Window(int id, Rect r, WindowFunction func, string text, GUIStyle style) { return Window(id, r, func, C(text), style); }
 		public static Rect Window(int id, Rect r, WindowFunction func, GUIContent content, GUIStyle style)
 		{
@@ -199,7 +167,6 @@ namespace UnityEngine
 
 		// Scroll views draw everything inside them; the scroll position is handed back as it was.
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
 		public static void EndScrollView() { }
 	}
 
@@ -215,13 +182,10 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public int fontSize;
-		public Color color = Color.white;
-		public Vector2 pixelOffset;
 		Material _material;
 		public Material material
 		{
 			get { if (!_material) _material = new Material { name = "Font Material" }; return _material; }
-			set { _material = value; }
 		}
 		protected internal override void OnCloned(Func<object, object> remap) { if (_material) _material = new Material(_material); }
 	}
@@ -229,7 +193,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public int fontSize;
-		public Color color = Color.white;
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
 
 		// The first enabled camera on a live object tagged MainCamera.
 		public static Camera main
@@ -48,27 +48,13 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
-		Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public Material() { name = "Default-Material"; }
-		public Material(Material source)
-		{
-			name = source.name; color = source.color; mainTexture = source.mainTexture;
-			colors = new Dictionary<string, Color>(source.colors);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-		}
-		public void SetColor(string property, Color c) { if (property == "_Color") color = c; else colors[property] = c; }
-		public Color GetColor(string property)
-		{
-			if (property == "_Color") return color;
-			return colors.TryGetValue(property, out Color c) ? c : new Color(0, 0, 0, 0);
-		}
-		public bool HasProperty(string property) { return property == "_Color" || colors.ContainsKey(property) || offsets.ContainsKey(property); }
-		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
-		public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		// Colours and texture offsets set by property name.
+		public Dictionary<string, object> properties = new Dictionary<string, object>();
+		public Material(Material source) { name = source.name; color = source.color; properties = new Dictionary<string, object>(source.properties); }
+		public void SetColor(string property, Color c) { properties[property] = c; }
+		public void SetTextureOffset(string property, Vector2 offset) { properties[property] = offset; }
 	}
 
 	public class Renderer : Component
@@ -85,7 +71,6 @@ namespace UnityEngine
 				if (!ownMaterial) { sharedMaterial = sharedMaterial ? new Material(sharedMaterial) : new Material(); ownMaterial = true; }
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; ownMaterial = false; }
 		}
 		// Enabled and in front of the main camera, within its view.
 		public bool isVisible
@@ -100,23 +85,14 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
-		public Color startColor = Color.white, endColor = Color.white;
-		public float startWidth = 1, endWidth = 1;
-		public bool useWorldSpace = true;
 
-		public void SetVertexCount(int count)
-		{
-			while (positions.Count < count) positions.Add(Vector3.zero);
-			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
-		}
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (index < 0 || index >= positions.Count) { Engine.Log("LineRenderer.SetPosition index out of bounds!"); return; }
 			positions[index] = position;
 		}
-		public Vector3 GetPosition(int index) { return positions[index]; }
+		public Color startColor = Color.white, endColor = Color.white;
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		protected internal override void OnCloned(Func<object, object> remap)
 		{
 			base.OnCloned(remap);
@@ -126,7 +102,7 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1, range = 10, spotAngle = 30;
+		public float intensity = 1;
 		public Color color = Color.white;
 	}
 
@@ -134,14 +110,11 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool enabled = true, emit = true;
-		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3, minSize = 0.1f, maxSize = 0.1f;
+		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3;
 		List<float> deaths = new List<float>();
 		float owed;
 
-		public int particleCount { get { return deaths.Count; } }
-		public void Emit() { Emit((int)Mathf.Round(Random.Range(minEmission, maxEmission))); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) deaths.Add(Time.time + Random.Range(minEnergy, maxEnergy)); }
-		public void ClearParticles() { deaths.Clear(); owed = 0; }
 
 		protected internal override void EngineUpdate()
 		{
@@ -157,23 +130,18 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
 		public Mesh() { name = "Mesh"; }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length;
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
-		// Host: a blank clip of that name lasting that many seconds.
-		public static AudioClip Create(string name, float seconds) { return new AudioClip(name, seconds); }
 	}
 
 	public class AudioListener : Behaviour
@@ -192,12 +160,12 @@ namespace UnityEngine
 		float _volume = 1;
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 		public float pitch = 1, time;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
+		public bool loop, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
 		public int priority = 128;
-		bool playing, paused, begun;
+		bool playing, begun;
 		float oneShotLeft, lastReal = -1;
 
-		public bool isPlaying { get { return (playing && !paused) || oneShotLeft > 0; } }
+		public bool isPlaying { get { return playing || oneShotLeft > 0; } }
 
 		bool Usable(AudioClip c)
 		{
@@ -208,14 +176,10 @@ namespace UnityEngine
 		public void Play()
 		{
 			begun = true;
-			if (paused && playing) { paused = false; return; }
 			if (!Usable(clip)) return;
 			Played.Add(clip.name);
-			playing = true; paused = false; time = 0;
+			playing = true; time = 0;
 		}
-		public void Play(ulong delay) { Play(); }
-		public void Stop() { playing = false; paused = false; time = 0; oneShotLeft = 0; }
-		public void Pause() { if (playing) paused = true; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 		public void PlayOneShot(AudioClip c, float volumeScale)
 		{
@@ -233,7 +197,7 @@ namespace UnityEngine
 			if (!begun) { begun = true; if (playOnAwake && clip && enabled && !playing) Play(); }
 			if (AudioListener.pause && !ignoreListenerPause) return;
 			oneShotLeft = Math.Max(0, oneShotLeft - dt);
-			if (!playing || paused) return;
+			if (!playing) return;
 			time += dt * Math.Abs(pitch);
 			float length = clip ? clip.length : 0;
 			if (time < length) return;
@@ -242,13 +206,12 @@ namespace UnityEngine
 		}
 		protected internal override void OnCloned(Func<object, object> remap)
 		{
-			begun = playing = paused = false; time = oneShotLeft = 0; lastReal = -1;
+			begun = playing = false; time = oneShotLeft = 0; lastReal = -1;
 		}
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum QueueMode { PlayNow = 5 }
 
 	// Calls functionName on the animated object when the clip's time passes time.
 	public class AnimationEvent
@@ -259,10 +222,9 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float length, frameRate = 30;
+		public float length;
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> events = new List<AnimationEvent>();
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
 	}
@@ -276,12 +238,10 @@ namespace UnityEngine
 		public bool enabled;
 		public WrapMode wrapMode;
 		internal string queuedFrom;
-		internal bool waiting;
-		internal float target, fadeSpeed, queuedFade;
+		internal float target, fadeSpeed;
 
 		public AnimationState(AnimationClip clip, string name) { this.clip = clip; this.name = name; wrapMode = clip ? clip.wrapMode : WrapMode.Default; }
 		public float length { get { return clip ? clip.length : 0; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 		// Like the engine's tracked references: `if (animation["Run"])` tests that the state exists.
 		public static implicit operator bool(AnimationState s) { return !ReferenceEquals(s, null); }
@@ -302,10 +262,7 @@ namespace UnityEngine
 			states.RemoveAll(s => s.name == name);
 			states.Add(new AnimationState(clip, name));
 		}
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s ? s.clip : null; }
-		public int GetClipCount() { return states.FindAll(s => s.queuedFrom == null).Count; }
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { return states.Exists(s => s.enabled && (s.name == name || s.queuedFrom == name)); }
 
 		AnimationState Find(string name)
 		{
@@ -313,16 +270,17 @@ namespace UnityEngine
 			if (!s) Engine.Log("The animation state " + name + " could not be played because it couldn't be found!");
 			return s;
 		}
-		static void Halt(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; s.fadeSpeed = 0; s.waiting = false; }
-		void StopOthers(AnimationState keep, PlayMode mode)
+		static void Halt(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; s.fadeSpeed = 0; }
+		// Stops or fades out the other states of keep's layer.
+		void StopOthers(AnimationState keep)
 		{
-			foreach (AnimationState s in states) if (s != keep && (mode == PlayMode.StopAll || s.layer == keep.layer)) Halt(s);
-			states.RemoveAll(s => s.queuedFrom != null && !s.enabled && !s.waiting);
+			foreach (AnimationState s in states) if (s != keep && s.layer == keep.layer) Halt(s);
+			states.RemoveAll(s => s.queuedFrom != null && !s.enabled);
 		}
-		void FadeOthers(AnimationState keep, float fade, PlayMode mode)
+		void FadeOthers(AnimationState keep, float fade)
 		{
 			foreach (AnimationState s in states)
-				if (s != keep && s.enabled && (mode == PlayMode.StopAll || s.layer == keep.layer)) { s.target = 0; s.fadeSpeed = 1 / fade; }
+				if (s != keep && s.enabled && s.layer == keep.layer) { s.target = 0; s.fadeSpeed = 1 / fade; }
 		}
 
 		public bool Play()
@@ -331,52 +289,38 @@ namespace UnityEngine
 			if (!this[clip.name]) AddClip(clip, clip.name);
 			return Play(clip.name);
 		}
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			AnimationState s = Find(name);
 			if (!s) return false;
-			StopOthers(s, mode);
+			StopOthers(s);
 			s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0;
 			return true;
 		}
 
-		public void CrossFade(string name) { CrossFade(name, 0.3f, PlayMode.StopSameLayer); }
-		public void CrossFade(string name, float fadeLength) { CrossFade(name, fadeLength, PlayMode.StopSameLayer); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode)
+		public void CrossFade(string name) { CrossFade(name, 0.3f); }
+		public void CrossFade(string name, float fadeLength)
 		{
 			AnimationState s = Find(name);
-			if (s) Fade(s, fadeLength, mode);
+			if (s) Fade(s, fadeLength);
 		}
-		void Fade(AnimationState s, float fadeLength, PlayMode mode)
+		void Fade(AnimationState s, float fadeLength)
 		{
-			if (fadeLength <= 0) { StopOthers(s, mode); s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0; return; }
-			FadeOthers(s, fadeLength, mode);
-			s.enabled = true; s.waiting = false; s.target = 1; s.fadeSpeed = 1 / fadeLength;
+			if (fadeLength <= 0) { StopOthers(s); s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0; return; }
+			FadeOthers(s, fadeLength);
+			s.enabled = true; s.target = 1; s.fadeSpeed = 1 / fadeLength;
 		}
 
-		// Plays a copy of the state (now, or once the others of its layer have stopped); the copy is removed when done.
-		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return CrossFadeQueued(name, fadeLength, queue, PlayMode.StopSameLayer); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue, PlayMode mode)
+		// Plays a copy of the state now (the scripts queue with PlayNow only); the copy is removed when done.
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue)
 		{
 			AnimationState s = Find(name);
 			if (!s) return null;
 			AnimationState q = s.Copy();
 			q.name = name + " - Queued Clone"; q.queuedFrom = name; q.time = 0; q.weight = 0; q.enabled = false;
-			q.queuedFade = fadeLength;
 			states.Add(q);
-			if (queue == QueueMode.PlayNow) Fade(q, fadeLength, mode);
-			else q.waiting = true;
+			Fade(q, fadeLength);
 			return q;
-		}
-
-		public void Stop() { foreach (AnimationState s in states) Halt(s); states.RemoveAll(s => s.queuedFrom != null); }
-		public void Stop(string name)
-		{
-			foreach (AnimationState s in states) if (s.name == name || s.queuedFrom == name) Halt(s);
-			states.RemoveAll(s => s.queuedFrom != null && !s.enabled);
 		}
 
 		protected internal override void EngineUpdate()
@@ -396,15 +340,12 @@ namespace UnityEngine
 				float before = s.time, len = s.length;
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-				bool repeats = mode == WrapMode.Loop || mode == WrapMode.PingPong;
+				bool repeats = mode == WrapMode.Loop;
 				if (s.clip) foreach (AnimationEvent e in s.clip.events.ToArray()) if (Passes(e.time, before, s.time, repeats ? len : 0))
 					gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
-				if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, len);
-				else if (!repeats && (s.speed >= 0 ? s.time >= len : s.time <= 0)) Halt(s);
+				if (!repeats && (s.speed >= 0 ? s.time >= len : s.time <= 0)) Halt(s);
 			}
-			states.RemoveAll(s => s.queuedFrom != null && !s.enabled && !s.waiting);
-			foreach (AnimationState q in states.ToArray())
-				if (q.waiting && !states.Exists(s => s.enabled && s.layer == q.layer)) Fade(q, q.queuedFade, PlayMode.StopSameLayer);
+			states.RemoveAll(s => s.queuedFrom != null && !s.enabled);
 		}
 		static bool Passes(float at, float from, float to, float period)
 		{

@@ -6,16 +6,6 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-	public struct Ray
-	{
-		public Vector3 origin;
-		Vector3 dir;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
-	}
 
 	public struct RaycastHit
 	{
@@ -27,31 +17,10 @@ namespace UnityEngine
 		public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider != null ? collider.transform : null; } }
 	}
 
-	public struct ContactPoint
-	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
-	}
-
-	public class Collision
-	{
-		public Collider collider;
-		public Rigidbody rigidbody;
-		public GameObject gameObject;
-		public Transform transform;
-		public Vector3 relativeVelocity;
-		public ContactPoint[] contacts;
-	}
-
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
-		public Vector3 point, normal, moveDirection;
-		public float moveLength;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 moveDirection;
 	}
 
 	public class Collider : Component
@@ -72,14 +41,6 @@ namespace UnityEngine
 		{
 			Vector3 lo, hi; World().Bounds(out lo, out hi);
 			return new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
-		}
-		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
-		{
-			hit = new RaycastHit();
-			float t; Vector3 n;
-			if (!World().Ray(ray.origin, ray.direction, maxDistance, out t, out n)) return false;
-			hit.point = ray.GetPoint(t); hit.normal = n; hit.distance = t; hit.collider = this;
-			return true;
 		}
 		internal static float MaxAbs(Vector3 s) { return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
 		internal Vector3 WorldPoint(Vector3 local) { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, local); }
@@ -121,12 +82,10 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public float height = 2, radius = 0.5f, slopeLimit = 45, stepOffset = 0.3f, skinWidth = 0.08f;
+		public float height = 2, radius = 0.5f;
 		public Vector3 center;
-		public bool isGrounded, detectCollisions = true;
+		public bool isGrounded;
 		public Vector3 velocity;
-		public CollisionFlags collisionFlags;
-		float fall;
 
 		// Always upright: a vertical segment around the centre.
 		internal override Shape World()
@@ -134,14 +93,6 @@ namespace UnityEngine
 			Vector3 s = transform.lossyScale, c = WorldPoint(center);
 			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z)), half = Math.Max(0, height * Math.Abs(s.y) / 2 - r);
 			return Shape.Capsule(c - Vector3.up * half, c + Vector3.up * half, r);
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			fall = (isGrounded ? 0 : fall) + Physics.gravity.y * dt;
-			Move(new Vector3(speed.x, fall, speed.z) * dt);
-			return isGrounded;
 		}
 
 		public CollisionFlags Move(Vector3 motion)
@@ -169,7 +120,7 @@ namespace UnityEngine
 						pos += nrm * -gap; pushed = true;
 						flags |= nrm.y > 0.3f ? CollisionFlags.Below : nrm.y < -0.3f ? CollisionFlags.Above : CollisionFlags.Sides;
 						if (hits.Exists(h => ReferenceEquals(h.collider, o))) continue;
-						hits.Add(new ControllerColliderHit { controller = this, collider = o, point = pt, normal = nrm, moveDirection = motion.normalized, moveLength = motion.magnitude });
+						hits.Add(new ControllerColliderHit { collider = o, moveDirection = motion.normalized });
 					}
 					if (!pushed) break;
 				}
@@ -177,7 +128,6 @@ namespace UnityEngine
 			transform.position = pos;
 			float dt = Time.deltaTime;
 			velocity = dt > 0 ? (pos - start) / dt : Vector3.zero;
-			collisionFlags = flags;
 			isGrounded = (flags & CollisionFlags.Below) != 0;
 			foreach (ControllerColliderHit h in hits) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
 			Physics.Triggers(new List<Collider> { this }, Physics.Live());
@@ -192,28 +142,20 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		bool sleeping;
+		public float mass = 1, drag;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void Sleep() { sleeping = true; velocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-
-		// Forces act at once: velocity += force / mass (Force and Impulse alike); Acceleration is scaled by the step.
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		// Forces act at once: velocity += force / mass.
+		public void AddForce(Vector3 force)
 		{
 			if (isKinematic) return;
-			sleeping = false;
 			float m = Math.Max(mass, 1e-6f);
-			velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Acceleration ? force * Time.deltaTime : force / m;
+			velocity += force / m;
 		}
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic && !freezeRotation) angularVelocity += torque / Math.Max(mass, 1e-6f); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
 		// Pushes away from the explosion (its centre lowered by upwardsModifier), falling off linearly to zero at the radius.
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
 		{
 			Vector3 me = transform.position;
 			Collider c = GetComponent<Collider>();
@@ -222,22 +164,17 @@ namespace UnityEngine
 			float scale = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
 			Vector3 dir = (me - (explosionPosition - Vector3.up * upwardsModifier)).normalized;
 			if (dir == Vector3.zero) dir = Vector3.up;
-			AddForce(dir * (explosionForce * scale), mode);
+			AddForce(dir * (explosionForce * scale));
 		}
 
 		protected internal override void EngineFixedUpdate()
 		{
 			float dt = Time.deltaTime;
 			List<Collider> all = Physics.Live(), mine = all.FindAll(c => ReferenceEquals(c.attachedRigidbody, this));
-			if (!isKinematic && !sleeping && dt > 0)
+			if (!isKinematic && dt > 0)
 			{
 				if (useGravity) velocity += Physics.gravity * dt;
 				if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
-				if (!freezeRotation && angularVelocity.sqrMagnitude > 1e-8f)
-				{
-					transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * transform.rotation;
-					angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
-				}
 				Travel(velocity * dt, mine, all);
 			}
 			Physics.Triggers(mine, all);
@@ -269,7 +206,7 @@ namespace UnityEngine
 			float minR = 1e9f;
 			foreach (var p in parts) minR = Math.Min(minR, Math.Max(p.Value.r, 0.05f));
 			int n = Mathf.Clamp((int)Math.Ceiling(delta.magnitude / (minR * 0.5f)), 1, 100);
-			Vector3 step = delta / n, v0 = velocity;
+			Vector3 step = delta / n;
 			bool stopped = false;
 			for (int i = 0; i < n && !stopped; i++)
 			{
@@ -289,7 +226,7 @@ namespace UnityEngine
 					}
 			}
 			transform.position = pos;
-			// Contacts at the final place: new ones send OnCollisionEnter to both sides, ended ones OnCollisionExit.
+			// Contacts at the final place: new ones send OnCollisionEnter to both sides, ended ones are dropped.
 			Vector3 moved = pos - start;
 			List<Action> sends = new List<Action>();
 			HashSet<(Component, Component)> now = new HashSet<(Component, Component)>(Physics.PairEq.It);
@@ -301,28 +238,11 @@ namespace UnityEngine
 					if (Shape.Gap(p.Value.a + moved, p.Value.b + moved, p.Value.r, o.World(), out nrm, out pt) > 0.002f) continue;
 					now.Add((p.Key, o));
 					if (!Physics.touching.Add((p.Key, o))) continue;
-					Collider mc = p.Key as Collider; Collider oc = o;
 					Rigidbody orb = o.attachedRigidbody;
-					Vector3 rel = v0 - (orb != null ? orb.velocity : Vector3.zero);
-					Collision toMe = new Collision { collider = oc, rigidbody = orb, gameObject = oc.gameObject, transform = oc.transform, relativeVelocity = rel,
-						contacts = new[] { new ContactPoint { point = pt, normal = nrm, thisCollider = mc, otherCollider = oc } } };
-					Collision toOther = new Collision { collider = mc, rigidbody = this, gameObject = p.Key.gameObject, transform = p.Key.transform, relativeVelocity = rel,
-						contacts = new[] { new ContactPoint { point = pt, normal = -nrm, thisCollider = oc, otherCollider = mc } } };
-					sends.Add(() => { Physics.Send(p.Key, this, "OnCollisionEnter", toMe); Physics.Send(oc, orb, "OnCollisionEnter", toOther); });
+					sends.Add(() => { Physics.Send(p.Key, this, "OnCollisionEnter", null); Physics.Send(o, orb, "OnCollisionEnter", null); });
 				}
 			Physics.touching.RemoveWhere(k => Physics.Dead(k.Item1) || Physics.Dead(k.Item2));
-			foreach (var k in new List<(Component, Component)>(Physics.touching))
-			{
-				bool mineA = parts.Exists(p => ReferenceEquals(p.Key, k.Item1)), mineB = parts.Exists(p => ReferenceEquals(p.Key, k.Item2));
-				if ((!mineA && !mineB) || now.Contains(k)) continue;
-				Physics.touching.Remove(k);
-				Component other = mineA ? k.Item2 : k.Item1, part = mineA ? k.Item1 : k.Item2;
-				Collider oc = other as Collider;
-				if (oc == null) continue;
-				Collision toMe = new Collision { collider = oc, rigidbody = oc.attachedRigidbody, gameObject = oc.gameObject, transform = oc.transform, relativeVelocity = velocity, contacts = new ContactPoint[0] };
-				Collision toOther = new Collision { collider = part as Collider, rigidbody = this, gameObject = part.gameObject, transform = part.transform, relativeVelocity = velocity, contacts = new ContactPoint[0] };
-				sends.Add(() => { Physics.Send(part, this, "OnCollisionExit", toMe); Physics.Send(oc, oc.attachedRigidbody, "OnCollisionExit", toOther); });
-			}
+			Physics.touching.RemoveWhere(k => (parts.Exists(p => ReferenceEquals(p.Key, k.Item1)) || parts.Exists(p => ReferenceEquals(p.Key, k.Item2))) && !now.Contains(k));
 			foreach (Action a in sends) a();
 		}
 	}
@@ -330,52 +250,37 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~4, AllLayers = ~0;
+		public const int DefaultRaycastLayers = ~4;
 		// Ray casts and overlaps skip trigger colliders unless this is set.
 		public static bool queriesHitTriggers = false;
 		internal static bool[,] ignore = new bool[32, 32];
 		internal static HashSet<(Component, Component)> touching = new HashSet<(Component, Component)>(PairEq.It);
 		internal static HashSet<(Component, Component)> inTrigger = new HashSet<(Component, Component)>(PairEq.It);
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { Physics.ignore[layer1 & 31, layer2 & 31] = Physics.ignore[layer2 & 31, layer1 & 31] = ignore; }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignore[layer1 & 31, layer2 & 31]; }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { Physics.ignore[layer1 & 31, layer2 & 31] = Physics.ignore[layer2 & 31, layer1 & 31] = ignore; }
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
 		{
-			RaycastHit[] hits = Cast(origin, direction, maxDistance, layerMask, true);
+			RaycastHit[] hits = Cast(origin, direction, maxDistance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{ RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{ return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{ RaycastHit h; return Raycast(ray.origin, ray.direction, out h, maxDistance, layerMask); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{ return Cast(origin, direction, maxDistance, layerMask, false); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{ return Cast(ray.origin, ray.direction, maxDistance, layerMask, false); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{ return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{ RaycastHit h; return Linecast(start, end, out h, layerMask); }
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		// Colliders within radius of position, on any layer.
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
 			List<Collider> found = new List<Collider>();
 			foreach (Collider c in Live())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+				if (c.isTrigger && !queriesHitTriggers) continue;
 				Vector3 n, p;
 				if (Shape.Gap(position, position, radius, c.World(), out n, out p) <= 0) found.Add(c);
 			}
 			return found.ToArray();
 		}
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
-		// Hits sorted by distance; a ray starting inside a collider does not hit it.
-		static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, bool nearestOnly)
+		// The nearest hit, if any; a ray starting inside a collider does not hit it.
+		static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 d = direction.normalized;
@@ -388,7 +293,7 @@ namespace UnityEngine
 				hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-			if (nearestOnly && hits.Count > 1) hits.RemoveRange(1, hits.Count - 1);
+			if (hits.Count > 1) hits.RemoveRange(1, hits.Count - 1);
 			return hits.ToArray();
 		}
 
@@ -410,7 +315,7 @@ namespace UnityEngine
 			if (rb != null && !ReferenceEquals(rb.gameObject, c.gameObject)) rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// Trigger overlaps of a moving body's colliders (a rigidbody's or a controller): OnTriggerEnter/Exit to both sides once per entry.
+		// Trigger overlaps of a moving body's colliders (a rigidbody's or a controller): OnTriggerEnter to both sides once per entry.
 		internal static void Triggers(List<Collider> mine, List<Collider> all)
 		{
 			inTrigger.RemoveWhere(k => Dead(k.Item1) || Dead(k.Item2));
@@ -426,7 +331,7 @@ namespace UnityEngine
 					if (mrb != null && ReferenceEquals(mrb, orb)) continue;
 					bool over = Shape.Overlap(ms, o.World());
 					if (over && inTrigger.Add((m, o))) sends.Add(() => { Send(m, mrb, "OnTriggerEnter", o); Send(o, orb, "OnTriggerEnter", m); });
-					else if (!over && inTrigger.Remove((m, o))) sends.Add(() => { Send(m, mrb, "OnTriggerExit", o); Send(o, orb, "OnTriggerExit", m); });
+					else if (!over) inTrigger.Remove((m, o));
 				}
 			}
 			foreach (Action a in sends) a();

@@ -59,13 +59,11 @@ namespace Boo.Lang.Runtime
             || o is long || o is ulong || o is float || o is double || o is decimal || o is char;
 
         /// <summary>
-        /// A binary operator by its method name ("op_Addition", "op_LessThan", ...). Numbers are
-        /// widened to the wider operand type (int with float gives float); other operands use their
-        /// type's own operator method.
+        /// A binary operator on numbers by its method name ("op_Subtraction", "op_LessThan", ...).
+        /// Numbers are widened to the wider operand type (int with float gives float).
         /// </summary>
         public static object InvokeBinaryOperator(string op, object a, object b)
         {
-            if (op == "op_Addition" && (a is string || b is string)) return string.Concat(a, b);
             if (IsNumber(a) && IsNumber(b))
             {
                 bool isDouble = a is double || b is double, isFloat = a is float || b is float, isLong = a is long || b is long
@@ -81,22 +79,6 @@ namespace Boo.Lang.Runtime
                 object lr = ArithLong(op, lx, ly);
                 return lr is long l && !isLong ? (object)(int)l : lr;
             }
-            foreach (object side in new[] { a, b })
-            {
-                if (side == null) continue;
-                foreach (MethodInfo m in side.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                {
-                    if (m.Name != op) continue;
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 2 && Fits(a, ps[0].ParameterType) && Fits(b, ps[1].ParameterType))
-                    {
-                        try { return m.Invoke(null, new[] { Coerce(a, ps[0].ParameterType), Coerce(b, ps[1].ParameterType) }); }
-                        catch (TargetInvocationException e) { return Rethrow(e); }
-                    }
-                }
-            }
-            if (op == "op_Equality") return Equals(a, b);
-            if (op == "op_Inequality") return !Equals(a, b);
             throw new InvalidOperationException("No operator " + op + " for " + TypeName(a) + " and " + TypeName(b));
         }
 
@@ -106,34 +88,17 @@ namespace Boo.Lang.Runtime
         {
             switch (op)
             {
-                case "op_Addition": return x + y;
                 case "op_Subtraction": return x - y;
-                case "op_Multiply": return x * y;
-                case "op_Division": return x / y;
-                case "op_Modulus": return x % y;
                 case "op_LessThan": return x < y;
-                case "op_LessThanOrEqual": return x <= y;
                 case "op_GreaterThan": return x > y;
                 case "op_GreaterThanOrEqual": return x >= y;
-                case "op_Equality": return x == y;
-                case "op_Inequality": return x != y;
             }
             throw new InvalidOperationException("No numeric operator " + op);
         }
 
         static object ArithLong(string op, long x, long y)
         {
-            switch (op)
-            {
-                case "op_Addition": return x + y;
-                case "op_Subtraction": return x - y;
-                case "op_Multiply": return x * y;
-                case "op_Division": return x / y;
-                case "op_Modulus": return x % y;
-                case "op_BitwiseAnd": return x & y;
-                case "op_BitwiseOr": return x | y;
-                case "op_ExclusiveOr": return x ^ y;
-            }
+            if (op == "op_Subtraction") return x - y;
             return Arith(op, x, y);
         }
 
@@ -276,8 +241,7 @@ namespace UnityScript.Lang
 
     public static class Extensions
     {
-        /// <summary>The `length` of an array or string as UnityScript reads it.</summary>
+        /// <summary>The `length` of an array as UnityScript reads it.</summary>
         public static int get_length(Array a) => a.Length;
-        public static int get_length(string s) => s.Length;
     }
 }

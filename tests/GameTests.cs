@@ -64,15 +64,23 @@ public class GameTests
 	public void FireButtonShootsTheEquippedGun()
 	{
 		var rig = new Rig();
+		FadeInOut flash = rig.gun.GetComponent<FadeInOut>();
+		Light light = flash.flashLight = World.Add<Light>("FlashLight", rig.gun.transform);
+		flash.fadeTime = 1;
 		World.Run(1);
+		Assert.False(light.enabled);
 		AudioSource.Played.Clear();
 		Input.Press("Fire1");
 		Engine.Step(0.25f);
 		Assert.True(World.Shows("9/"));
 		Assert.Equal(new[] { "shoot" }, AudioSource.Played);
 		Assert.True(rig.gun.muzzleFlash.enabled);
+		Assert.True(light.enabled && light.intensity == 0.75f); // the shot lights the flash light, which fades over fadeTime
 		Engine.Step(0.25f);
 		Assert.False(rig.gun.muzzleFlash.enabled);
+		Assert.Equal(0.5f, light.intensity);
+		World.Run(0.5f);
+		Assert.False(light.enabled);
 
 		// Semi-automatic: holding fires once; automatic: once per fireRate while held.
 		Input.Hold("Fire1");
@@ -121,7 +129,13 @@ public class GameTests
 		Assert.Equal(1, Trophies());
 		Assert.Equal(1f, PlayerPrefs.GetFloat("Lonewolf"));
 		Assert.Equal(100f, PlayerPrefs.GetFloat("achievementCredits"));
-		Assert.Contains(Engine.All<GUITexture>(), g => g.texture && g.texture.name == "Lonewolf");
+		// The badge has slid in from off the left edge to the margin, holds, then slides out and is gone.
+		GUITexture badge = Assert.Single(Engine.All<GUITexture>(), g => g.texture && g.texture.name == "Lonewolf");
+		Assert.Equal(Screen.width * 0.05f, badge.pixelInset.x);
+		World.Run(1.5f);
+		Assert.Equal(Screen.width * 0.05f, badge.pixelInset.x);
+		World.Run(3);
+		Assert.DoesNotContain(Engine.All<GUITexture>(), g => g.texture && g.texture.name == "Lonewolf");
 
 		// Next session: the saved trophy is not granted again.
 		Engine.Clear();

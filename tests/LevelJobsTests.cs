@@ -79,9 +79,11 @@ public class LevelJobsTests
 		Host.Press("f");
 		Host.Press("f"); // one throw a second
 		Assert.Equal(2, specials.grenades);
-		Assert.Single(Engine.All<Grenade>());
+		Transform grenade = Assert.Single(Engine.All<Grenade>()).transform;
+		var turns = new System.Collections.Generic.List<Vector3>();
 		bool shook = false;
-		for (int i = 0; i < 60; i++) { Host.Frames(1); shook |= Camera.main.transform.localPosition.x != 0; }
+		for (int i = 0; i < 60; i++) { Host.Frames(1); shook |= Camera.main.transform.localPosition.x != 0; if (grenade) turns.Add(grenade.forward); }
+		Assert.True(Vector3.Angle(turns[0], turns[1]) > 10 && turns[^2] == turns[^1]); // it spins in flight, and stops spinning where it hits
 		Assert.Contains("Explosion", AudioSource.Played);
 		Assert.True(!enemy || enemy.hitPoints < 100);
 		Assert.True(shook && Camera.main.transform.localPosition.x == 0);
@@ -136,6 +138,7 @@ public class LevelJobsTests
 		Assert.True(Host.Shows("Hold [E] Buy Shotgun 500c"));
 		Hold("e", 11);
 		Assert.Equal("Shotgun(Clone)", Gun.name);
+		Assert.Equal(new[] { "Shotgun(Clone)" }, Engine.All<Guns>().Select(g => g.name)); // the pistol is carried but put away
 		Assert.Equal(0, Inventory.playerCredits);
 		Assert.Equal(Color.red, ColourOf("Hold [E] Buy Ammo 250c"));
 		Inventory.playerCredits = 250;
@@ -207,6 +210,10 @@ public class LevelJobsTests
 		AiEnemy enemy = ((GameObject)Object.Instantiate(prefab, turret.transform.position + new Vector3(0, 0.5f, 10), Quaternion.identity)).GetComponent<AiEnemy>();
 		Host.Frames(3);
 		Assert.True(Vector3.Angle(turret.turretSpin.forward, Vector3.forward) < 45);
+		Transform bullet = Assert.Single(Engine.All<SimpleBullet>()).transform;
+		float z = bullet.position.z;
+		Host.Frames(1);
+		Assert.Equal(z + 80 * 0.05f, bullet.position.z, 2); // its shot flies on toward the enemy, 80 units a second
 		for (int i = 0; i < 40 && enemy; i++) Host.Frames(1);
 		Assert.False(enemy);
 		Assert.Contains("TurretShoot", AudioSource.Played);

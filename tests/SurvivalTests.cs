@@ -51,6 +51,7 @@ public class SurvivalTests
 		float[] slicerHealth = new float[6];
 		var seen = new System.Collections.Generic.HashSet<AiEnemy>();
 		bool banner = false;
+		float shown = 0, faded = 1; // the banner text's alpha: highest, lowest seen
 		for (int i = 0; i < 4000 && gm.survivalWaves < 5; i++)
 		{
 			Host.Frames(1);
@@ -62,8 +63,10 @@ public class SurvivalTests
 			}
 			GameObject text = GameObject.Find("BannerText(Clone)");
 			banner |= text && text.GetComponent<GUIText>().text == "Wave 1 Cleared" && AudioSource.Played.Contains("WaveCleared");
+			if (text) { float a = text.GetComponent<GUIText>().material.color.a; shown = System.Math.Max(shown, a); faded = System.Math.Min(faded, a); }
 		}
 		Assert.True(banner);
+		Assert.True(shown > 0.95f && faded <= 0); // shown, then faded out before it is removed
 		Assert.Equal(new[] { 0, 3, 4, 7, 9, 0 }, spawned);
 		Assert.True(Host.Shows("Wave: 5"));
 		Assert.True(slicerHealth[2] > slicerHealth[1] && slicerHealth[4] > slicerHealth[3]);
@@ -204,9 +207,12 @@ public class SurvivalTests
 		for (int i = 0; i < 4; i++) { stats.addKill("Player"); Host.Frames(10); } // as AiEnemy.Die reports them
 		Assert.True(Host.Shows("Multi: 4"));
 		Assert.Equal(credits + 200, inventory.playerCredits);
-		Assert.Equal("MultiKill4", GameObject.Find("Reward Object").GetComponent<GUITexture>().texture.name);
+		GUITexture icon = GameObject.Find("Reward Object").GetComponent<GUITexture>();
+		Assert.Equal("MultiKill4", icon.texture.name);
+		Assert.True(icon.pixelInset == new Rect(1280 / 2 - 128, 720 / 2 - 128, 256, 256)); // in the middle of the screen
 		Host.Wait(4);
 		Assert.True(Host.Shows("Multi: 0"));
+		Assert.False(icon); // shown for its time, then removed
 		stats.addKill("Other"); // turret and grenade kills count, but not towards a multi-kill
 		Host.Frames(1);
 		Assert.True(Host.Shows("Multi: 0") && Host.Shows("Kills: 5"));
