@@ -94,8 +94,8 @@ namespace UnityEngine
 		{
 			if (c.awoken || !(c is MonoBehaviour mb)) return;
 			c.awoken = true;
-			Call(mb, "Awake", null, false);
-			Call(mb, "Main", null, false);
+			Call(mb, "Awake", null);
+			Call(mb, "Main", null);
 		}
 
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -109,7 +109,7 @@ namespace UnityEngine
 			return methods[key] = found;
 		}
 		// Calls a message on a script; an IEnumerator result runs as a coroutine. Errors are printed and the frame goes on.
-		internal static bool Call(MonoBehaviour mb, string name, object arg, bool withArg)
+		internal static bool Call(MonoBehaviour mb, string name, object arg)
 		{
 			MethodInfo m = Method(mb.GetType(), name);
 			if (m == null) return false;
@@ -191,7 +191,7 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && mb.enabled && mb.started && !c.destroyed && g.IsLive)
 					{
 						before?.Invoke();
-						Call(mb, message, null, false);
+						Call(mb, message, null);
 					}
 		}
 
@@ -208,7 +208,7 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && mb.awoken && !mb.started && mb.enabled && !c.destroyed)
 					{
 						mb.started = true;
-						Call(mb, "Start", null, false);
+						Call(mb, "Start", null);
 					}
 			if (Time.deltaTime > 0)
 			{

@@ -67,7 +67,7 @@ namespace UnityEngine
 		}
 		static Transform CloneTree(Transform t, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject go = t.gameObject, copy = new GameObject(go.name, false);
+			GameObject go = t.gameObject, copy = new GameObject(go.name);
 			copy.tag = go.tag; copy.layer = go.layer; copy.activeSelf = go.activeSelf;
 			map[go] = copy;
 			foreach (Component c in go.components)
@@ -116,14 +116,13 @@ namespace UnityEngine
 	{
 		public string tag = "Untagged";
 		public int layer;
-		internal bool activeSelf_ = true, kept, asset;
+		internal bool kept, asset;
 		internal List<Component> components = new List<Component>();
 		Transform _transform;
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool addTransform)
+		public GameObject(string name)
 		{
 			this.name = name;
 			_transform = new Transform();
@@ -132,11 +131,11 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public bool activeSelf { get { return activeSelf_; } internal set { activeSelf_ = value; } }
-		public bool activeInHierarchy { get { return activeSelf_ && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeSelf { get; internal set; } = true;
+		public bool activeInHierarchy { get { return activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
-			activeSelf_ = value;
+			activeSelf = value;
 			if (value && !Engine.building && IsLive) Engine.AwakeTree(this);
 		}
 		internal bool IsAsset { get { return asset || (transform.parent && transform.parent.gameObject.IsAsset); } }
@@ -192,7 +191,7 @@ namespace UnityEngine
 			if (!activeInHierarchy || Gone) return false;
 			bool got = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour mb && !c.destroyed) got |= Engine.Call(mb, method, value, true);
+				if (c is MonoBehaviour mb && !c.destroyed) got |= Engine.Call(mb, method, value);
 			return got;
 		}
 
