@@ -25,79 +25,84 @@ public class GameTests
 		Assert.Equal("s=100 top=95 s=90 eq=90 s=80 s=70 s=60 s=50 a=50 s=40", Table());
 	}
 
+	// The host's survival level, its pistol drawn (clip 12, reserve 48, one shot per 0.2 s, reload 1.2 s).
+	static Guns Pistol()
+	{
+		Host.Level(1);
+		Host.Wait(0.4f); // the pistol's equip (0.5 s) is over
+		return GameObject.FindWithTag("playerWeapons").GetComponent<PlayerWeapons>().gunEquipped.GetComponent<Guns>();
+	}
+
+	// One press of the fire button per fireRate.
+	static void Shoot(int shots) { for (; shots > 0; shots--) { Host.Press("mouse 0"); Host.Frames(3); } }
+
 	[Fact]
 	public void ReloadFillsClipFromReserveAfterReloadTime()
 	{
-		var rig = new Rig();
-		World.Run(1);
-		Assert.True(World.Shows("10/") && World.Shows("30"));
-
-		rig.SetClip(4);
-		Input.Press("Reload");
-		World.Run(0.75f);
-		Assert.True(World.Shows("4/"));           // not before the pause and reloadTime
-		Assert.Contains("reload", AudioSource.Played);
-		World.Run(0.25f);
-		Assert.True(World.Shows("10/") && World.Shows("24"));
+		Guns gun = Pistol(); // all done before the first wave's countdown ends (10 s)
+		AchievementManagerScript trophies = GameObject.Find("_AchievementManager").GetComponent<AchievementManagerScript>();
+		Assert.True(Host.Shows("12/") && Host.Shows("48"));
+		Shoot(2);
+		Host.Press("r");
+		Host.Wait(1.1f);
+		Assert.True(Host.Shows("10/"));            // not before reloadTime
+		Assert.Contains("PistolReload", AudioSource.Played);
+		Host.Wait(0.2f);
+		Assert.True(Host.Shows("12/") && Host.Shows("46"));
 
 		// A short reserve goes in whole.
-		rig.gun.ammo = 6;
-		rig.SetClip(2);
-		Input.Press("Reload");
-		World.Run(1);
-		Assert.True(World.Shows("8/") && World.Shows("0"));
-		Assert.Equal(0, rig.trophies.reloadCount);
+		gun.ammo = 1;
+		Shoot(2);
+		Host.Press("r");
+		Host.Wait(1.3f);
+		Assert.True(Host.Shows("11/") && gun.ammo == 0);
+		Assert.Equal(0, trophies.reloadCount);
 
 		// A melee swing cancels a reload under way; one from an empty clip counts for the trophies.
-		rig.gun.ammo = 20;
-		rig.SetClip(0);
-		Input.Press("Reload");
-		World.Run(0.5f);
-		Input.Press("Melee");
-		World.Run(1);
-		Assert.True(World.Shows("0/") && World.Shows("20"));
-		Assert.Equal(1, rig.trophies.reloadCount);
+		gun.ammo = 20;
+		Shoot(11);                                  // the last shot starts the reload
+		Host.Wait(0.3f);
+		Host.Press("q");
+		Host.Wait(1.2f);
+		Assert.True(Host.Shows("0/") && gun.ammo == 20);
+		Assert.Equal(1, trophies.reloadCount);
 		Assert.Empty(World.Log);
 	}
 
 	[Fact]
 	public void FireButtonShootsTheEquippedGun()
 	{
-		var rig = new Rig();
-		FadeInOut flash = rig.gun.GetComponent<FadeInOut>();
-		Light light = flash.flashLight = World.Add<Light>("FlashLight", rig.gun.transform);
-		flash.fadeTime = 1;
-		World.Run(1);
+		Guns gun = Pistol();
+		Light light = gun.GetComponent<FadeInOut>().flashLight; // fades over 0.1 s
 		Assert.False(light.enabled);
 		AudioSource.Played.Clear();
-		Input.Press("Fire1");
-		Engine.Step(0.25f);
-		Assert.True(World.Shows("9/"));
-		Assert.Equal(new[] { "shoot" }, AudioSource.Played);
-		Assert.True(rig.gun.muzzleFlash.enabled);
-		Assert.True(light.enabled && light.intensity == 0.75f); // the shot lights the flash light, which fades over fadeTime
-		Engine.Step(0.25f);
-		Assert.False(rig.gun.muzzleFlash.enabled);
-		Assert.Equal(0.5f, light.intensity);
-		World.Run(0.5f);
+		Host.Press("mouse 0");
+		Assert.True(Host.Shows("11/"));
+		Assert.Single(AudioSource.Played, c => c == "PistolShoot");
+		Assert.True(gun.muzzleFlash.enabled);
+		float lit = light.intensity;
+		Assert.True(light.enabled && lit > 0 && lit <= 1); // the shot lights the flash light, which then fades
+		Host.Frames(1);
+		Assert.False(gun.muzzleFlash.enabled);
+		Assert.True(light.intensity < lit);
+		Host.Frames(2);
 		Assert.False(light.enabled);
 
 		// Semi-automatic: holding fires once; automatic: once per fireRate while held.
-		Input.Hold("Fire1");
-		World.Run(1);
-		Input.Release("Fire1");
-		Assert.True(World.Shows("8/"));
-		rig.gun.GetComponent<WeaponSettings>().gunType = gunTypes.automatic;
-		Input.Hold("Fire1");
-		World.Run(1);
-		Input.Release("Fire1");
-		Assert.True(World.Shows("6/"));
+		Input.Hold("mouse 0");
+		Host.Wait(1);
+		Input.Release("mouse 0");
+		Assert.True(Host.Shows("10/"));
+		gun.GetComponent<WeaponSettings>().gunType = gunTypes.automatic;
+		Input.Hold("mouse 0");
+		Host.Wait(1);
+		Input.Release("mouse 0");
+		Assert.True(Host.Shows("5/"));
 
 		// The last bullet starts a reload on its own.
-		rig.SetClip(1);
-		Input.Press("Fire1");
-		World.Run(1);
-		Assert.True(World.Shows("10/") && World.Shows("20"));
+		Shoot(5);
+		Host.Wait(1.3f);
+		Assert.True(Host.Shows("12/") && gun.ammo == 36);
 		Assert.Empty(World.Log);
 	}
 
@@ -199,24 +204,23 @@ public class GameTests
 	[Fact]
 	public void PlayerRegeneratesTenSecondsAfterTheLastHit()
 	{
-		var rig = new Rig();
-		Player p = rig.player;
-		p.painLittle = new AudioClip("ouch", 1);
-		p.painBig = new AudioClip("scream", 1);
-		World.Run(1);
+		Host.Level(3); // Medium: 100 hit points
+		GameObject.Find("l").SetActive(false); // no waves in the minute this takes
+		Player p = GameObject.FindWithTag("Player").GetComponent<Player>();
+		Host.Wait(0.9f);                        // hits a frame into a second: the wait counts from its start
 		p.gameObject.SendMessage("ApplyDamage", 15f);
-		World.Run(8);
+		Host.Wait(8);
 		Assert.Equal(85f, p.hitPoints);
 		Assert.Equal(244 * 0.85f, p.healthGUI.pixelInset.width, 3);
 
 		// A new hit restarts the wait; a hit over 20 gets the big pain sound.
 		p.gameObject.SendMessage("ApplyDamage", 25f);
-		World.Run(10);
+		Host.Wait(9.9f);
 		Assert.Equal(60f, p.hitPoints);
-		World.Run(2);
-		Assert.Equal(62f, p.hitPoints);
-		Assert.Equal(new[] { "ouch", "scream" }, AudioSource.Played.Where(c => c == "ouch" || c == "scream"));
-		World.Run(60);
+		Host.Wait(2);
+		Assert.InRange(p.hitPoints, 61.8f, 62f);
+		Assert.Equal(new[] { "PainLittle", "PainBig" }, AudioSource.Played.Where(c => c.StartsWith("Pain")));
+		Host.Wait(40);
 		Assert.Equal(100f, p.hitPoints);
 		Assert.Empty(World.Log);
 	}
