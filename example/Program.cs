@@ -84,11 +84,15 @@ public static class Program
 	}
 
 	// The walk there: the player stands 1.5 units from the object (on its own ground level), facing it.
-	static void At(string name)
+	public static void At(string name)
 	{
 		GameObject target = GameObject.Find(name);
+		if (!target) Console.WriteLine("no object " + name); else At(target);
+	}
+
+	public static void At(GameObject target)
+	{
 		GameObject player = GameObject.FindWithTag("Player");
-		if (!target) { Console.WriteLine("no object " + name); return; }
 		if (!player) { Console.WriteLine("no player"); return; }
 		Vector3 t = target.transform.position, p = player.transform.position;
 		Vector3 away = new Vector3(p.x - t.x, 0, p.z - t.z);
@@ -103,7 +107,7 @@ public static class Program
 			if (look.Axis == Axes.MouseX) look.rotationX = yaw;
 			if (look.Axis == Axes.MouseY) { look.rotationY = 0; look.transform.localRotation = Quaternion.identity; }
 		}
-		Console.WriteLine("  at " + name + ": player (" + N(player.transform.position.x) + ", " + N(player.transform.position.y) + ", " + N(player.transform.position.z) + ")");
+		Console.WriteLine("  at " + target.name + ": player (" + N(player.transform.position.x) + ", " + N(player.transform.position.y) + ", " + N(player.transform.position.z) + ")");
 	}
 
 	static string Colour(Color c)

@@ -33,24 +33,21 @@ public class InfoGui : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Appends one letter per wait to the text already shown. Each wait lasts at least a frame, so
-	/// typing is frame-rate bound. After acceptance, a call only hides the window.
+	/// Starts a new message: clears the acceptance and the text shown before, then types one letter
+	/// per wait. Each wait lasts at least a frame, so typing is frame-rate bound.
 	/// </summary>
 	public virtual System.Collections.IEnumerator AddText (string newText)
 	{
-		if (!accepted) {
-			displayInfoWindow = true;
-			var index = 0;
-			var letters = newText.ToCharArray ();
-			var letterCount = letters.Length;
-			while (index < letterCount) {
-				currentWord = currentWord + (char)letters[index];
-				yield return new WaitForSeconds(letterPause);
-				index++;
-			}
-		}
-		else {
-			displayInfoWindow = false;
+		accepted = false;
+		currentWord = string.Empty;
+		displayInfoWindow = true;
+		var index = 0;
+		var letters = newText.ToCharArray ();
+		var letterCount = letters.Length;
+		while (index < letterCount) {
+			currentWord = currentWord + (char)letters[index];
+			yield return new WaitForSeconds(letterPause);
+			index++;
 		}
 	}
 
@@ -80,7 +77,7 @@ public class InfoGui : MonoBehaviour
 			windowY = 0;
 			windowX = 0;
 		}
-		// Acceptance is permanent: accepted is never reset.
+		// Acceptance lasts until the next message.
 		if (displayInfoWindow && Input.GetButtonDown ("Interact")) {
 			audio.PlayOneShot (clickSound);
 			displayInfoWindow = false;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 // Drives the host's own scenes (example/) as the program's start does: frames of 0.05 s.
@@ -30,6 +31,12 @@ static class Host
 	public static void Press(string key) { Input.Press(key); Frames(1); }
 
 	public static bool Shows(string text) { return GUI.LastPass.Exists(d => d.text == text); }
+	public static bool ShowsWith(string part) { return GUI.LastPass.Exists(d => d.text.Contains(part)); }
+
+	public static T One<T>() where T : Component { return Engine.All<T>().First(); }
+
+	// The host's `at`: the player 1.5 units in front of the object, facing it; a frame run.
+	public static void At(string name) { Program.At(name); Frames(1); }
 
 	// The survival level at this difficulty (as the menu saves it), a few frames in.
 	public static void Level(int difficulty)

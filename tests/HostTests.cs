@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 // The jobs a player starts from the host's main menu: its screens, settings and starting a game; the level's info window.
 public class HostTests
 {
-	static bool ShowsWith(string part) { return GUI.LastPass.Exists(d => d.text.Contains(part)); }
 	static float Fade() { return GUI.LastPass.Last(d => d.text == "FadeBlack").color.a; }
 	static AudioSource Music() { return GameObject.Find("MenuAudio").GetComponent<AudioSource>(); }
 
@@ -132,5 +132,15 @@ public class HostTests
 		Host.Frames(1);
 		Assert.False(Host.Shows("The End") || Host.Shows("Survive..."));
 		Assert.Contains("Click", AudioSource.Played);
+
+		// Level 2's message opens the window again, its text typed afresh; E closes it.
+		AchievementStats stats = One<AchievementStats>();
+		for (int level = 1; level <= 2; level++) { stats.Experiance += stats.NextLevelExperiance; Host.Frames(1); }
+		Assert.True(Host.Shows("Relentless") && Host.Shows("Y")); // not after "Survive..."
+		Host.Frames(140);
+		Assert.True(ShowsWith("You've just unlocked an upgrade slot!"));
+		Host.Press("e");
+		Host.Frames(1);
+		Assert.False(Host.Shows("Relentless"));
 	}
 }

@@ -1,28 +1,15 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 // The survival level's machines and menus, and the mission, as the player works them from the host's scenes.
 public class LevelJobsTests
 {
-	static T One<T>() where T : Component { return Engine.All<T>().First(); }
 	static InventorySystem Inventory { get { return One<InventorySystem>(); } }
 	static Guns Gun { get { return One<PlayerWeapons>().gunEquipped.GetComponent<Guns>(); } }
 	static Color ColourOf(string text) { return GUI.LastPass.Last(d => d.text == text).color; }
 	static MouseLook Look(Axes axis) { return Engine.All<MouseLook>().First(l => l.Axis == axis); }
-
-	// The host's `at`: the player 1.5 units in front of the object, facing it.
-	static void At(string name)
-	{
-		Transform p = One<Player>().transform, t = GameObject.Find(name).transform;
-		Vector3 away = p.position - t.position;
-		away.y = 0;
-		away = away.normalized;
-		p.position = new Vector3(t.position.x + away.x * 1.5f, p.position.y, t.position.z + away.z * 1.5f);
-		Look(Axes.MouseX).rotationX = Mathf.Atan2(-away.x, -away.z) * Mathf.Rad2Deg;
-		Look(Axes.MouseY).rotationY = 0;
-		Host.Frames(1);
-	}
 
 	static void Hold(string key, int frames) { Input.Hold(key); Host.Frames(frames); Input.Release(key); Host.Frames(1); }
 

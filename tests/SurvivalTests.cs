@@ -1,12 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 // The survival game in the host's level: waves, enemies, kills and their pay, levels, game over, difficulty.
 public class SurvivalTests
 {
-	static T One<T>() where T : Component { return Engine.All<T>().First(); }
-	static bool ShowsWith(string part) { return GUI.LastPass.Exists(d => d.text.Contains(part)); }
 
 	// The next enemy the spawner sends, a frame after it came (its Start has run).
 	static AiEnemy NextEnemy()
@@ -16,16 +15,11 @@ public class SurvivalTests
 		return Engine.All<AiEnemy>().First();
 	}
 
-	// The host's `at`: the player 1.5 units in front of the enemy, facing it, looking up by pitch degrees.
+	// The host's `at` the enemy, looking up by pitch degrees.
 	static void Face(AiEnemy enemy, float pitch)
 	{
-		Transform p = One<Player>().transform;
-		Vector3 t = enemy.transform.position, away = p.position - t;
-		away.y = 0;
-		away = away.normalized;
-		p.position = new Vector3(t.x + away.x * 1.5f, p.position.y, t.z + away.z * 1.5f);
-		foreach (MouseLook look in Engine.All<MouseLook>())
-			if (look.Axis == Axes.MouseX) look.rotationX = Mathf.Atan2(-away.x, -away.z) * Mathf.Rad2Deg; else look.rotationY = pitch;
+		Program.At(enemy.gameObject);
+		foreach (MouseLook look in Engine.All<MouseLook>()) if (look.Axis == Axes.MouseY) look.rotationY = pitch;
 		Host.Frames(1);
 	}
 
@@ -189,7 +183,6 @@ public class SurvivalTests
 			Host.Frames(20);
 			Assert.False(flash.enabled);
 			Assert.True(Host.Shows("Level " + level));
-			if (level == 2) Assert.True(Host.Shows("Relentless") && ShowsWith("You've just"));
 		}
 		stats.Experiance += stats.NextLevelExperiance;
 		Host.Frames(2);
