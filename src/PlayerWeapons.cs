@@ -53,16 +53,9 @@ public class PlayerWeapons : MonoBehaviour
 			if (Input.GetButtonDown("Melee"))
 				gun.Melee();
 		}
-		// Tab goes to the next gun; the scroll wheel goes forward or back.
-		int count = transform.childCount;
-		if (count > 1)
-		{
-			float scroll = Input.GetAxis("Mouse ScrollWheel");
-			if (Input.GetButtonDown("Toggle Weapon") || scroll > 0)
-				SelectWeapon((currentWeaponSelected + 1) % count);
-			else if (scroll < 0)
-				SelectWeapon((currentWeaponSelected + count - 1) % count);
-		}
+		// Tab goes to the next gun.
+		if (transform.childCount > 1 && Input.GetButtonDown("Toggle Weapon"))
+			SelectWeapon((currentWeaponSelected + 1) % transform.childCount);
 	}
 
 	/// <summary>

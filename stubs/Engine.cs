@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static Action<string> Log = Console.WriteLine;
 
 		public static void RegisterScene(string name, Action build) { sceneNames.Add(name); scenes[name] = build; }
-		public static string SceneName(int index) { return sceneNames[index]; }
+		internal static string SceneName(int index) { return sceneNames[index]; }
 		// Keeps an object as a prefab: outside the scene, no messages, found by no Find, kept across loads.
 		public static T Asset<T>(T obj) where T : Object
 		{
@@ -54,7 +54,7 @@ namespace UnityEngine
 
 		public static void LoadScene(string name)
 		{
-			if (!scenes.ContainsKey(name)) { Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
+			if (!scenes.ContainsKey(name)) { Log("No scene named " + name + " is registered"); return; }
 			foreach (GameObject g in objects.ToArray()) if (!g.transform.root.gameObject.kept) Kill(g);
 			objects.RemoveAll(g => g.destroyed);
 			Application.loadedLevel = sceneNames.IndexOf(name);
@@ -136,7 +136,7 @@ namespace UnityEngine
 			Log(ex.GetType().Name + ": " + ex.Message + " " + where);
 		}
 
-		public class Routine
+		internal class Routine
 		{
 			internal MonoBehaviour owner;
 			internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -251,7 +251,8 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1;
+		public static float time, deltaTime, timeScale = 1;
+		internal static float realtimeSinceStartup;
 		public static int frameCount;
 	}
 
@@ -284,7 +285,7 @@ namespace UnityEngine
 		public static bool GetButtonUp(string name) { return up.Contains(name); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
 		public static bool GetMouseButton(int button) { return held.Contains("mouse " + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
+		internal static bool GetMouseButtonDown(int button) { return down.Contains("mouse " + button); }
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
 	}
 
@@ -322,10 +323,8 @@ namespace UnityEngine
 		public static Dictionary<string, object> values = new Dictionary<string, object>();
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float def) { return values.TryGetValue(key, out object v) && v is float f ? f : def; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int def) { return values.TryGetValue(key, out object v) && v is int i ? i : def; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string def) { return values.TryGetValue(key, out object v) && v is string s ? s : def; }
+		public static int GetInt(string key) { return values.TryGetValue(key, out object v) && v is int i ? i : 0; }
+		public static string GetString(string key) { return values.TryGetValue(key, out object v) && v is string s ? s : ""; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }

@@ -14,8 +14,7 @@ namespace UnityEngine
 
 		public GUIContent(string text) { this.text = text ?? ""; }
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) : this(text) { this.image = image; }
-		public GUIContent(string text, Texture image, string tooltip) : this(text, image) { this.tooltip = tooltip ?? ""; }
+		public GUIContent(string text, Texture image, string tooltip) : this(text) { this.image = image; this.tooltip = tooltip ?? ""; }
 	}
 
 	// A style is known by its name (the skin's custom style of that name); drawing keeps only the name.
@@ -62,7 +61,7 @@ namespace UnityEngine
 		public static void SetScrollbar(int index, float value) { queuedScrolls[index] = value; }
 		internal static bool Pending { get { return queuedClicks.Count > 0 || queuedScrolls.Count > 0; } }
 
-		public static void BeginPass()
+		internal static void BeginPass()
 		{
 			pass = new List<Drawn>();
 			clicks = queuedClicks; queuedClicks = new List<string>();
@@ -72,8 +71,8 @@ namespace UnityEngine
 			ResetState();
 		}
 		// The state each script's OnGUI starts from (the engine resets it before each one).
-		public static void ResetState() { color = Color.white; skin = null; }
-		public static void EndPass()
+		internal static void ResetState() { color = Color.white; skin = null; }
+		internal static void EndPass()
 		{
 			LastPass = pass;
 			pass = new List<Drawn>();

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60;
 
 		// The first enabled camera on a live object tagged MainCamera.
 		public static Camera main
@@ -28,10 +28,11 @@ namespace UnityEngine
 			float z = Mathf.Abs(l.z) < 1e-5f ? 1e-5f : l.z;
 			return new Vector3(Screen.width / 2f + l.x * f / z, Screen.height / 2f + l.y * f / z, l.z);
 		}
+		// Within the view, between the near and far planes (0.3 and 1000 units).
 		internal bool Sees(Vector3 p)
 		{
 			Vector3 s = WorldToScreenPoint(p);
-			return s.z > nearClipPlane && s.z < farClipPlane && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
+			return s.z > 0.3f && s.z < 1000 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
 		}
 	}
 
@@ -50,17 +51,15 @@ namespace UnityEngine
 		public Color color = Color.white;
 
 		public Material() { name = "Default-Material"; }
-		// Colours and texture offsets set by property name.
-		public Dictionary<string, object> properties = new Dictionary<string, object>();
-		public Material(Material source) { name = source.name; color = source.color; properties = new Dictionary<string, object>(source.properties); }
-		public void SetColor(string property, Color c) { properties[property] = c; }
-		public void SetTextureOffset(string property, Vector2 offset) { properties[property] = offset; }
+		public Material(Material source) { name = source.name; color = source.color; }
+		public void SetColor(string property, Color c) { }
+		public void SetTextureOffset(string property, Vector2 offset) { }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
+		internal Material sharedMaterial;
 		bool ownMaterial;
 
 		// Like the engine: the first read gives this renderer its own copy of the shared material.
@@ -88,11 +87,10 @@ namespace UnityEngine
 
 		public void SetPosition(int index, Vector3 position)
 		{
-			if (index < 0 || index >= positions.Count) { Engine.Log("LineRenderer.SetPosition index out of bounds!"); return; }
+			if (index < 0 || index >= positions.Count) { Engine.Log("LineRenderer: no position " + index); return; }
 			positions[index] = position;
 		}
-		public Color startColor = Color.white, endColor = Color.white;
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetColors(Color start, Color end) { }
 		protected internal override void OnCloned(Func<object, object> remap)
 		{
 			base.OnCloned(remap);
@@ -106,26 +104,10 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	// Emits while emit is on, minEmission..maxEmission particles a second, each living minEnergy..maxEnergy seconds.
+	// Emits while emit is on (nothing is drawn).
 	public class ParticleEmitter : Component
 	{
 		public bool enabled = true, emit = true;
-		public float minEmission = 50, maxEmission = 50, minEnergy = 3, maxEnergy = 3;
-		List<float> deaths = new List<float>();
-		float owed;
-
-		public void Emit(int count) { for (int i = 0; i < count; i++) deaths.Add(Time.time + Random.Range(minEnergy, maxEnergy)); }
-
-		protected internal override void EngineUpdate()
-		{
-			deaths.RemoveAll(t => t <= Time.time);
-			if (!enabled || !emit) { owed = 0; return; }
-			owed += Random.Range(minEmission, maxEmission) * Time.deltaTime;
-			int n = (int)owed;
-			owed -= n;
-			Emit(n);
-		}
-		protected internal override void OnCloned(Func<object, object> remap) { deaths = new List<float>(deaths); }
 	}
 
 	public class Mesh : Object
@@ -150,7 +132,7 @@ namespace UnityEngine
 		public static bool pause;
 	}
 
-	// Plays in real (unscaled) time; AudioListener.pause holds it unless ignoreListenerPause.
+	// Plays in real (unscaled) time; AudioListener.pause holds it.
 	public class AudioSource : Behaviour
 	{
 		// Names of the clips played (Play, PlayOneShot, PlayClipAtPoint) since the host last cleared it.
@@ -160,42 +142,36 @@ namespace UnityEngine
 		float _volume = 1;
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 		public float pitch = 1, time;
-		public bool loop, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause;
+		public bool loop, playOnAwake = true, ignoreListenerVolume;
 		public int priority = 128;
 		bool playing, begun;
 		float oneShotLeft, lastReal = -1;
 
 		public bool isPlaying { get { return playing || oneShotLeft > 0; } }
 
-		bool Usable(AudioClip c)
+		// Lists the clip as played when this source can play it.
+		bool Sounds(AudioClip c)
 		{
 			if (!c) return false;
-			if (!enabled || !gameObject.activeInHierarchy) { Engine.Log("Can not play a disabled audio source"); return false; }
+			if (!enabled || !gameObject.activeInHierarchy) { Engine.Log("AudioSource on " + name + " is disabled: not played"); return false; }
+			Played.Add(c.name);
 			return true;
 		}
 		public void Play()
 		{
 			begun = true;
-			if (!Usable(clip)) return;
-			Played.Add(clip.name);
-			playing = true; time = 0;
+			if (Sounds(clip)) { playing = true; time = 0; }
 		}
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
-		public void PlayOneShot(AudioClip c, float volumeScale)
-		{
-			if (!Usable(c)) return;
-			Played.Add(c.name);
-			oneShotLeft = Math.Max(oneShotLeft, c.length);
-		}
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { if (c) Played.Add(c.name); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { if (Sounds(c)) oneShotLeft = Math.Max(oneShotLeft, c.length); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c) Played.Add(c.name); }
 
 		protected internal override void EngineUpdate()
 		{
 			float dt = lastReal < 0 ? 0 : Time.realtimeSinceStartup - lastReal;
 			lastReal = Time.realtimeSinceStartup;
 			if (!begun) { begun = true; if (playOnAwake && clip && enabled && !playing) Play(); }
-			if (AudioListener.pause && !ignoreListenerPause) return;
+			if (AudioListener.pause) return;
 			oneShotLeft = Math.Max(0, oneShotLeft - dt);
 			if (!playing) return;
 			time += dt * Math.Abs(pitch);
@@ -233,7 +209,8 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1, time, weight;
+		public float speed = 1, time;
+		internal float weight;
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
@@ -267,7 +244,7 @@ namespace UnityEngine
 		AnimationState Find(string name)
 		{
 			AnimationState s = this[name];
-			if (!s) Engine.Log("The animation state " + name + " could not be played because it couldn't be found!");
+			if (!s) Engine.Log("Animation on " + gameObject.name + " has no state " + name);
 			return s;
 		}
 		static void Halt(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; s.fadeSpeed = 0; }
@@ -292,10 +269,8 @@ namespace UnityEngine
 		public bool Play(string name)
 		{
 			AnimationState s = Find(name);
-			if (!s) return false;
-			StopOthers(s);
-			s.enabled = true; s.weight = 1; s.target = 1; s.fadeSpeed = 0;
-			return true;
+			if (s) Fade(s, 0);
+			return s;
 		}
 
 		public void CrossFade(string name) { CrossFade(name, 0.3f); }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		// Called on each cloned component once Instantiate has copied it: copy private collections here.
 		protected internal virtual void OnCloned(Func<object, object> remap) { }
@@ -37,16 +36,8 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (go) go.transform.root.gameObject.kept = true;
 		}
+		// Clones the whole hierarchy and points references inside it at the copies, the clone placed at position and rotation.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
-		// Clones the whole hierarchy and points references inside it at the copies.
-		public static Object Instantiate(Object original)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -62,6 +53,8 @@ namespace UnityEngine
 							if (!f.IsInitOnly) f.SetValue(c, remap(f.GetValue(c)));
 					c.OnCloned(remap);
 				}
+			root.transform.position = position;
+			root.transform.rotation = rotation;
 			if (!Engine.building && root.IsLive) Engine.AwakeTree(root);
 			return map[original];
 		}
@@ -132,7 +125,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get; internal set; } = true;
-		public bool activeInHierarchy { get { return activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
 			activeSelf = value;
@@ -195,15 +188,11 @@ namespace UnityEngine
 			return got;
 		}
 
-		public static GameObject Find(string name)
+		public static GameObject Find(string name) { return First(g => g.name == name); }
+		public static GameObject FindWithTag(string tag) { return First(g => g.tag == tag); }
+		static GameObject First(Predicate<GameObject> match)
 		{
-			foreach (GameObject g in Engine.Live()) if (g.name == name) return g;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject g in Engine.Live()) if (g.tag == tag) return g;
+			foreach (GameObject g in Engine.Live()) if (match(g)) return g;
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -314,11 +303,10 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
-			get { return _parent ? Scale(_parent.lossyScale, localScale) : localScale; }
+			get { return _parent ? Vector3.Scale(_parent.lossyScale, localScale) : localScale; }
 		}
-		static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
 		public Vector3 position
 		{
@@ -333,8 +321,8 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
+		internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		internal Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void LookAt(Vector3 target) { if (target != position) rotation = Quaternion.LookRotation(target - position); }
 		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }

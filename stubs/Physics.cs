@@ -43,54 +43,35 @@ namespace UnityEngine
 			return new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
 		}
 		internal static float MaxAbs(Vector3 s) { return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
-		internal Vector3 WorldPoint(Vector3 local) { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, local); }
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
-		internal override Shape World() { Vector3 c = WorldPoint(center); return Shape.Capsule(c, c, radius * MaxAbs(transform.lossyScale)); }
+		internal override Shape World() { Vector3 c = transform.position; return Shape.Capsule(c, c, radius * MaxAbs(transform.lossyScale)); }
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 		internal override Shape World()
 		{
 			Vector3 s = transform.lossyScale; Quaternion q = transform.rotation;
 			Vector3 h = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
-			return Shape.Box(WorldPoint(center), q * new Vector3(1, 0, 0), q * new Vector3(0, 1, 0), q * new Vector3(0, 0, 1), h);
-		}
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2;
-		public int direction = 1; // 0 x, 1 y, 2 z
-		internal override Shape World()
-		{
-			Vector3 s = transform.lossyScale;
-			Vector3 axis = direction == 0 ? new Vector3(1, 0, 0) : direction == 2 ? new Vector3(0, 0, 1) : new Vector3(0, 1, 0);
-			float r = radius * MaxAbs(s), half = Math.Max(0, height * Math.Abs(direction == 0 ? s.x : direction == 2 ? s.z : s.y) / 2 - r);
-			Vector3 c = WorldPoint(center), u = transform.rotation * axis;
-			return Shape.Capsule(c - u * half, c + u * half, r);
+			return Shape.Box(transform.position, q * new Vector3(1, 0, 0), q * new Vector3(0, 1, 0), q * new Vector3(0, 0, 1), h);
 		}
 	}
 
 	public class CharacterController : Collider
 	{
 		public float height = 2, radius = 0.5f;
-		public Vector3 center;
 		public bool isGrounded;
 		public Vector3 velocity;
 
 		// Always upright: a vertical segment around the centre.
 		internal override Shape World()
 		{
-			Vector3 s = transform.lossyScale, c = WorldPoint(center);
+			Vector3 s = transform.lossyScale, c = transform.position;
 			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z)), half = Math.Max(0, height * Math.Abs(s.y) / 2 - r);
 			return Shape.Capsule(c - Vector3.up * half, c + Vector3.up * half, r);
 		}
@@ -143,16 +124,10 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-		public float mass = 1, drag;
+		public bool isKinematic, freezeRotation;
 
-		// Forces act at once: velocity += force / mass.
-		public void AddForce(Vector3 force)
-		{
-			if (isKinematic) return;
-			float m = Math.Max(mass, 1e-6f);
-			velocity += force / m;
-		}
+		// Forces act at once on a mass of 1.
+		internal void AddForce(Vector3 force) { if (!isKinematic) velocity += force; }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
 		// Pushes away from the explosion (its centre lowered by upwardsModifier), falling off linearly to zero at the radius.
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
@@ -173,8 +148,7 @@ namespace UnityEngine
 			List<Collider> all = Physics.Live(), mine = all.FindAll(c => ReferenceEquals(c.attachedRigidbody, this));
 			if (!isKinematic && dt > 0)
 			{
-				if (useGravity) velocity += Physics.gravity * dt;
-				if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
+				velocity += Physics.gravity * dt;
 				Travel(velocity * dt, mine, all);
 			}
 			Physics.Triggers(mine, all);
@@ -199,7 +173,6 @@ namespace UnityEngine
 
 		void Travel(Vector3 delta, List<Collider> mine, List<Collider> all)
 		{
-			if (!detectCollisions) { transform.position += delta; return; }
 			List<KeyValuePair<Component, Shape>> parts = Parts(mine);
 			if (parts.Count == 0) { transform.position += delta; return; }
 			Vector3 start = transform.position, pos = start;
@@ -249,10 +222,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int DefaultRaycastLayers = ~4;
-		// Ray casts and overlaps skip trigger colliders unless this is set.
-		public static bool queriesHitTriggers = false;
+		internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal const int DefaultRaycastLayers = ~4;
 		internal static bool[,] ignore = new bool[32, 32];
 		internal static HashSet<(Component, Component)> touching = new HashSet<(Component, Component)>(PairEq.It);
 		internal static HashSet<(Component, Component)> inTrigger = new HashSet<(Component, Component)>(PairEq.It);
@@ -266,13 +237,13 @@ namespace UnityEngine
 			return hits.Length > 0;
 		}
 
-		// Colliders within radius of position, on any layer.
+		// Colliders within radius of position, on any layer; ray casts and overlaps skip trigger colliders.
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
 			List<Collider> found = new List<Collider>();
 			foreach (Collider c in Live())
 			{
-				if (c.isTrigger && !queriesHitTriggers) continue;
+				if (c.isTrigger) continue;
 				Vector3 n, p;
 				if (Shape.Gap(position, position, radius, c.World(), out n, out p) <= 0) found.Add(c);
 			}
@@ -287,7 +258,7 @@ namespace UnityEngine
 			if (d == Vector3.zero) return hits.ToArray();
 			foreach (Collider c in Live())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.isTrigger) continue;
 				float t; Vector3 n;
 				if (!c.World().Ray(origin, d, maxDistance, out t, out n)) continue;
 				hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });

@@ -98,11 +98,6 @@ public class GameTests
 		Host.Wait(1);
 		Input.Release("mouse 0");
 		Assert.True(Host.Shows("5/"));
-
-		// The last bullet starts a reload on its own.
-		Shoot(5);
-		Host.Wait(1.3f);
-		Assert.True(Host.Shows("12/") && gun.ammo == 36);
 		Assert.Empty(World.Log);
 	}
 

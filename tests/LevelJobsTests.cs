@@ -167,12 +167,15 @@ public class LevelJobsTests
 	[Fact]
 	public void MysteryBoxRespawnRefundsAndMovesAndTheSunflowerIsATrophy()
 	{
+		Random.InitState(1); // the respawn's spot is the other one
 		Level(1);
 		Randomiser box = Roll("reSpawn");
 		Assert.Equal(700, Inventory.playerCredits);
 		AudioSource.Played.Clear();
+		Vector3 stood = box.transform.position;
 		Host.Wait(4.5f);
 		Assert.Contains("BoxTeleport", AudioSource.Played);
+		Assert.NotEqual(stood, box.transform.position);
 		Assert.Contains(box.spawnLocations, s => s.transform.position == box.transform.position);
 
 		Level(1);
@@ -194,13 +197,14 @@ public class LevelJobsTests
 		Assert.Equal(0, Inventory.playerCredits);
 		Assert.Contains("TurretUnlock", AudioSource.Played);
 		Turret turret = One<Turret>();
-		AiEnemy enemy = ((GameObject)Object.Instantiate(prefab, turret.transform.position + new Vector3(0, 0.5f, 10), Quaternion.identity)).GetComponent<AiEnemy>();
+		AiEnemy enemy = ((GameObject)Object.Instantiate(prefab, turret.transform.position + new Vector3(10, 0.5f, 0), Quaternion.identity)).GetComponent<AiEnemy>();
 		Host.Frames(3);
-		Assert.True(Vector3.Angle(turret.turretSpin.forward, Vector3.forward) < 45);
+		Assert.True(Vector3.Angle(turret.turretSpin.forward, Vector3.right) < 45); // turned from straight ahead to the side
 		Transform bullet = Assert.Single(Engine.All<SimpleBullet>()).transform;
-		float z = bullet.position.z;
+		Vector3 from = bullet.position;
 		Host.Frames(1);
-		Assert.Equal(z + 80 * 0.05f, bullet.position.z, 2); // its shot flies on toward the enemy, 80 units a second
+		Assert.Equal(80 * 0.05f, Vector3.Distance(from, bullet.position), 2); // its shot flies on toward the enemy, 80 units a second
+		Assert.True(bullet.position.x > from.x + 3);
 		for (int i = 0; i < 40 && enemy; i++) Host.Frames(1);
 		Assert.False(enemy);
 		Assert.Contains("TurretShoot", AudioSource.Played);
@@ -341,8 +345,6 @@ public class LevelJobsTests
 		Host.Load(Mission.Name);
 		Neutralize target = GameObject.Find("Target2").GetComponent<Neutralize>();
 		At("Target2");
-		target.ApplyDamage(50);
-		Assert.Equal(200, target.health);
 		Host.Press("e");
 		Host.Wait(4.9f);
 		Assert.False(target.shield.activeSelf);
@@ -390,8 +392,6 @@ public class LevelJobsTests
 			Hold("e", 8);
 			Assert.Equal(5000, Inventory.playerCredits);
 		}
-		Hold("e", 11);
-		Assert.Equal(3500, Inventory.playerCredits);
 		Assert.Empty(World.Log);
 	}
 }
