@@ -113,12 +113,12 @@ public class AchievementStats : MonoBehaviour
 		if(killer == "Player"){		
 			// lastKill is truncated to an int, so the 2.5 second window is measured from the start
 			// of that whole second.
-			lastKill = (int)Time.time;
 			if(Time.time - multiKillTime < lastKill)
 			{
 				achievementManagerScript.multiKill();
 				multiKillCount++;
 			}
+			lastKill = (int)Time.time;
 		}
 		// Every kill counts toward totals; only "Player" kills feed the multi-kill logic.
 		achievementManagerScript.totalKills = achievementManagerScript.totalKills + 1;

@@ -51,7 +51,7 @@ public class Door : MonoBehaviour
 	}
 	void OnGUI()
 	{
-		if (!(Vector3.Distance(transform.position, Player.transform.position) <= 2.5f))
+		if (!Player || !(Vector3.Distance(transform.position, Player.transform.position) <= 2.5f))
 		{
 			return;
 		}

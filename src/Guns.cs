@@ -599,9 +599,8 @@ public class Guns : MonoBehaviour {
 		//Reload cancel
 		isReloading = false;
 		
-		// FindClosestEnemy stores its result in closestEnemy, which the checks below read. The
-		// return value is not used here.
-		FindClosestEnemy();
+		// The checks below read the closest enemy found now; with none, closestEnemy is cleared.
+		closestEnemy = FindClosestEnemy();
 		//From the cameras perspective check to see if we hit the enemy (or another player)
 		
 		if (closestEnemy)

@@ -420,10 +420,11 @@ public class MainMenu : MonoBehaviour
 		// reuses this colour with only the alpha changed.
 		GUI.color = Color.grey;
 		this.menuAudioMuted = GUI.Toggle(new Rect(10f, 35f, 200f, 25f), this.menuAudioMuted, "Mute");
-		// Fade step: alpha moves by fadeSpeed per second in the fadeDir direction and is clamped
-		// to 0..1. At the default 0.3, a full fade takes about 3.3 s, and after 1 s of fading in
-		// alpha is 0.7.
-		this.alpha += (float)this.fadeDir * this.fadeSpeed * Time.deltaTime;
+		// Fade step, on the repaint pass only (once a frame): alpha moves by fadeSpeed per second
+		// in the fadeDir direction and is clamped to 0..1. At the default 0.3, a full fade takes
+		// about 3.3 s, and after 1 s of fading in alpha is 0.7.
+		if (Event.current.type == EventType.Repaint)
+			this.alpha += (float)this.fadeDir * this.fadeSpeed * Time.deltaTime;
 		this.alpha = Mathf.Clamp01(this.alpha);
 		Color color = GUI.color;
 		color.a = this.alpha;

@@ -110,7 +110,8 @@ public class Menu : MonoBehaviour
         RuntimeServices.SetProperty(Camera.main.GetComponent("Vignetting"), "enabled", this.toggleVignetting);
         // SensitivityY goes to the camera's MouseLook (pitch) and SensitivityX to the player's (yaw).
         RuntimeServices.SetProperty(Camera.main.GetComponent("MouseLook"), "sensitivityYMax", this.SensitivityY);
-        RuntimeServices.SetProperty(this.player.GetComponent("MouseLook"), "sensitivityXMax", this.SensitivityX);
+        if (this.player)
+            RuntimeServices.SetProperty(this.player.GetComponent("MouseLook"), "sensitivityXMax", this.SensitivityX);
         if (this.musicSource != null)
         {
             int i = 0;

@@ -113,7 +113,7 @@ public class Player : MonoBehaviour
 					
 					controller.height += 4 * Time.deltaTime*2;
 					
-					if(!(speed < normalSpeed)) speed += 1;
+					if(!(speed > normalSpeed)) speed += 1;
 					audioStepLength = 0.4f;
 					Crouching = false;
 				}
@@ -191,7 +191,7 @@ public class Player : MonoBehaviour
 	public IEnumerator Die (bool fell) {
 		CharacterController controller = (CharacterController)GetComponent (typeof(CharacterController));
 	
-		Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(1, spawnPoints.Length)];
+		Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Length)];
 	
 		// Repeated calls while already dying do nothing.
 		if(!dead) {

@@ -128,7 +128,7 @@ public class Turret : MonoBehaviour {
 
     public System.Collections.IEnumerator Shoot() {
         yield return new WaitForSeconds(fireRate);
-        if (LookAtTarget == null) yield break;
+        if (LookAtTarget == null) { shootReady = true; yield break; }
         // Bullet lifetime is the distance divided by a speed of 200, e.g. 20 units gives 0.1 s.
         float _lifeTime = Vector3.Distance(LookAtTarget.transform.position, transform.position) / 200;
         Transform _bullet = Object.Instantiate(bulletPrefab, bulletSpawn.transform.position, bulletSpawn.transform.rotation) as Transform;

@@ -31,9 +31,8 @@ public class UnlockableBarrier : MonoBehaviour {
         // The prompt shows only when the player is within 2.5 units and the camera points within
         // 45 degrees of the barrier.
         if (player && Vector3.Distance(transform.position, player.transform.position) < 2.5f && Time.timeScale > 0 && Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) < 45) {
-            // With whole-number credits, "less than cost - 1" turns red only below cost - 1, one
-            // credit lower than the purchase check.
-            if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(inventory, "playerCredits"), unlockCost - 1))) GUI.color = Color.red; else GUI.color = Color.white;
+            // Red when credits are below the cost, matching the purchase check.
+            if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityRuntimeServices.GetProperty(inventory, "playerCredits"), unlockCost))) GUI.color = Color.red; else GUI.color = Color.white;
             GUI.Label(new Rect(Screen.width / 2 - 75, Screen.height / 2 + 70, 140, 20), "Hold [E] Unlock " + unlockCost + "c", new GUIStyle("LabelCenter"));
         }
     }

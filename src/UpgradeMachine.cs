@@ -18,6 +18,7 @@ public class UpgradeMachine : MonoBehaviour {
 	public AudioClip clickSound;
 	private bool doHightlighWindow;
 	public bool doWindow;
+	private bool lockedPlayer;
 	public Vector2 offSet = new Vector2(100,100);
 	
 	
@@ -77,20 +78,21 @@ public class UpgradeMachine : MonoBehaviour {
 		}
 		if(doWindow){
 			// While open, mouse look and shooting are switched off every frame; the else branch
-			// turns them back on each frame it is closed.
+			// turns them back on once it has closed, so another machine's open window keeps them off.
 			GUI.Window (5, new Rect (Screen.width / 2 - 300, Screen.height / 2 - 200,600,400), shopWindow, shopName, new GUIStyle("UpgradeWindow"));
 			((Behaviour)Camera.main.GetComponent("MouseLook")).enabled = false;
 			((Behaviour)player.GetComponent("MouseLook")).enabled = false;
 			((PlayerWeapons)playerWeapons.GetComponent("PlayerWeapons")).allowShoot = false;
 			if(gameManager)((Menu)gameManager.GetComponent("Menu")).MerchantWindow = true;
-			
+			lockedPlayer = true;
 		}
-		else
+		else if(lockedPlayer)
 		{
 			((Behaviour)Camera.main.GetComponent("MouseLook")).enabled = true;
 			((Behaviour)player.GetComponent("MouseLook")).enabled = true;
 			((PlayerWeapons)playerWeapons.GetComponent("PlayerWeapons")).allowShoot = true;
 			if(gameManager)((Menu)gameManager.GetComponent("Menu")).MerchantWindow = false;
+			lockedPlayer = false;
 		}
 	}
 	public virtual void  DoHightlighWindow ( int windowID  ){

@@ -14,7 +14,7 @@ public class Waypoint : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (!Camera.main) return;
+		if (!Camera.main || !player) return;
 		Camera cam = Camera.main;
 		Vector3 s = cam.WorldToScreenPoint(transform.position);
 

@@ -227,7 +227,8 @@ public class l : MonoBehaviour
         // parents every enemy here. A wave ends when none remain and the full maxEnemyCount has
         // been spawned.
         this.enemysLeft = base.transform.childCount - this.totalSpawns;
-        RuntimeServices.SetProperty(this.GameManager, "survivalWaves", this.wave);
+        if (this.GameManager != null)
+            RuntimeServices.SetProperty(this.GameManager, "survivalWaves", this.wave);
         if ((this.enemysLeft == 0) && (this.enemySpawnedCount == this.maxEnemyCount))
         {
             this.StartCoroutine_Auto(this.nextWave());

@@ -1,4 +1,4 @@
-// Stand-in for the engine's immediate-mode GUI: GUI, GUIStyle, GUISkin, GUIContent, GUITexture, GUIText and TextMesh.
+// Stand-in for the engine's immediate-mode GUI: GUI, GUIStyle, GUISkin, GUIContent, Event, GUITexture, GUIText and TextMesh.
 // Each GUI pass records what it drew for the host; a host click or scrollbar value is answered in the next pass.
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,10 @@ namespace UnityEngine
 	}
 
 	public class GUISkin : Object { }
+
+	// The event a GUI pass answers: the host's input, or the repaint that ends each frame.
+	public enum EventType { MouseDown, Repaint }
+	public class Event { public static Event current = new Event(); public EventType type = EventType.Repaint; }
 
 	public static class GUI
 	{
@@ -63,6 +67,7 @@ namespace UnityEngine
 
 		internal static void BeginPass()
 		{
+			Event.current.type = Pending ? EventType.MouseDown : EventType.Repaint;
 			pass = new List<Drawn>();
 			clicks = queuedClicks; queuedClicks = new List<string>();
 			scrolls = queuedScrolls; queuedScrolls = new Dictionary<int, float>();

@@ -38,10 +38,11 @@ static class Host
 	// The host's `at`: the player 1.5 units in front of the object, facing it; a frame run.
 	public static void At(string name) { Program.At(name); Frames(1); }
 
-	// The survival level at this difficulty (as the menu saves it), a few frames in.
-	public static void Level(int difficulty)
+	// The survival level at this difficulty (as the menu saves it), changed before it starts, a few frames in.
+	public static void Level(int difficulty, System.Action change = null)
 	{
 		Open("Survival_Southfrost Station", difficulty);
+		change?.Invoke();
 		Frames(3);
 	}
 }

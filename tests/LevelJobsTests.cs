@@ -87,6 +87,7 @@ public class LevelJobsTests
 		stats.NextLevel(); // level 2 opens a slot (and pays 2000)
 		Assert.Equal(1, Inventory.inventorySizeX);
 		One<PlayerSpecials>().grenades = 1;
+		Object.Instantiate(GameObject.Find("UpgradeMachine"), new Vector3(40, 0, 40), Quaternion.identity); // a second machine, its window shut
 		At("UpgradeMachine");
 		Host.Press("e");
 		Host.Frames(1);
@@ -210,6 +211,16 @@ public class LevelJobsTests
 		Assert.Contains("TurretShoot", AudioSource.Played);
 		Host.Frames(6);
 		Assert.Empty(Engine.All<SimpleBullet>()); // its bullet lasts distance/200 s, not the default second
+
+		// An enemy killed by someone else while the turret waits to shoot it: the turret shoots the next one.
+		Vector3 side = turret.transform.position + new Vector3(10, 0.5f, 0);
+		enemy = ((GameObject)Object.Instantiate(prefab, side, Quaternion.identity)).GetComponent<AiEnemy>();
+		Host.Frames(1);
+		Object.Destroy(enemy.gameObject);
+		Host.Frames(3);
+		enemy = ((GameObject)Object.Instantiate(prefab, side, Quaternion.identity)).GetComponent<AiEnemy>();
+		for (int i = 0; i < 40 && enemy; i++) Host.Frames(1);
+		Assert.False(enemy);
 		Host.Wait(60);
 		Assert.True(Host.Shows("Turret Recharging"));
 		Host.Wait(15);
@@ -281,6 +292,19 @@ public class LevelJobsTests
 		Host.Click("Quit");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Empty(World.Log);
+	}
+
+	[Fact]
+	public void WithoutAPlayerThePauseMenuStillWorksAndTheDoorDrawsNothing()
+	{
+		Host.Level(2, () =>
+		{
+			GameObject.FindWithTag("Player").tag = "Untagged";
+			new GameObject("Door").AddComponent<Door>(); // a door that wakes now
+		});
+		Host.Press("p");
+		Assert.True(Host.Shows("PAUSED") && Time.timeScale == 0);
+		Assert.DoesNotContain(World.Log, e => e.Contains("at Menu.") || e.Contains("at Door."));
 	}
 
 	[Fact]

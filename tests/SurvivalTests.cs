@@ -78,6 +78,19 @@ public class SurvivalTests
 	}
 
 	[Fact]
+	public void WavesAreClearedWithoutAGameManager()
+	{
+		Host.Level(4, () => GameObject.Find("_GameManager").name = "Other");
+		for (int i = 0; i < 1000 && !GameObject.Find("BannerText(Clone)"); i++)
+		{
+			Host.Frames(1);
+			foreach (AiEnemy e in Engine.All<AiEnemy>().ToList()) e.SendMessage("ApplyDamage", 10000f);
+		}
+		Assert.Equal("Wave 1 Cleared", GameObject.Find("BannerText(Clone)").GetComponent<GUIText>().text);
+		Assert.DoesNotContain(World.Log, e => e.Contains("at l."));
+	}
+
+	[Fact]
 	public void GunAndMeleeKillsPayCreditsAndExperienceAndCount()
 	{
 		Host.Level(1);
@@ -89,7 +102,7 @@ public class SurvivalTests
 		KillWith("mouse 0", shot, 0);
 		Assert.Equal(credits, inventory.playerCredits);
 		Assert.Equal(experience, stats.Experiance);
-		Assert.True(Host.Shows("Kills: 1") && Host.Shows("Multi: 1")); // the player's kill
+		Assert.True(Host.Shows("Kills: 1") && Host.Shows("Multi: 0")); // the player's kill, alone: no multi-kill
 		Assert.Contains("BulletHitFlesh", AudioSource.Played);
 
 		AiEnemy hit = NextEnemy();
