@@ -20,8 +20,8 @@ public static class Level
 		Core(true);
 
 		// The spawner: its spawn points are its first children (totalSpawns); spawned enemies become the rest.
-		GameObject spawnerObj = Obj("l", null, V(0, 0, 30));
-		l spawner = Add<l>(spawnerObj);
+		GameObject spawnerObj = Obj("WaveSpawner", null, V(0, 0, 30));
+		WaveSpawner spawner = Add<WaveSpawner>(spawnerObj);
 		Audio(spawnerObj);
 		spawner.Skin = Skin;
 		spawner.spawnLocations = new[]

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The body shared by the survival enemies (AiSlicer, AiDasher, AiZapper_Attack): they seek the
 /// player on the ground, face it, hurt it with ApplyDamage when in reach, take damage and die.
-/// The subclasses set their numbers and may change the attack. The spawner (l) sets hitPoints
+/// The subclasses set their numbers and may change the attack. The spawner (WaveSpawner) sets hitPoints
 /// (and sprintChance, maximumHitPoints) right after cloning, before Start runs.
 /// </summary>
 [System.Serializable]

@@ -205,7 +205,7 @@ public class Door : MonoBehaviour
 							{
 								// spawner must be assigned whenever spawnPointUnlocked has
 								// entries.
-								UnityRuntimeServices.Invoke(spawner.GetComponent("l"), "AddSpawnPoint", new object[]{spawnPointUnlocked[i]}, typeof(MonoBehaviour));
+								UnityRuntimeServices.Invoke(spawner.GetComponent("WaveSpawner"), "AddSpawnPoint", new object[]{spawnPointUnlocked[i]}, typeof(MonoBehaviour));
 							}
 						}
 						RuntimeServices.SetProperty(inventory, "playerCredits", RuntimeServices.InvokeBinaryOperator("op_Subtraction", (UnityRuntimeServices.GetProperty(inventory, "playerCredits")), unlockCost));

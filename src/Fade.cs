@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// One in the scene: fades a material's colour alpha over time for the wave cleared and
-/// generator lost banners (l, Generator), through the static Fade.use.
+/// generator lost banners (WaveSpawner, Generator), through the static Fade.use.
 /// </summary>
 [Serializable]
 public class Fade : MonoBehaviour

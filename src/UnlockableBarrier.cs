@@ -52,7 +52,7 @@ public class UnlockableBarrier : MonoBehaviour {
                     buttonHoldTime = 0.5f;
                     if (spawnPointUnlocked != null) {
                         // The spawner component and its method are looked up by name at runtime.
-                        for (int i = 0; i < spawnPointUnlocked.Length; i++) UnityRuntimeServices.Invoke(spawner.GetComponent("l"), "AddSpawnPoint", new object[] { spawnPointUnlocked[i] }, typeof(MonoBehaviour));
+                        for (int i = 0; i < spawnPointUnlocked.Length; i++) UnityRuntimeServices.Invoke(spawner.GetComponent("WaveSpawner"), "AddSpawnPoint", new object[] { spawnPointUnlocked[i] }, typeof(MonoBehaviour));
                     }
                 }
             } else {

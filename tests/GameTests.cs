@@ -200,7 +200,7 @@ public class GameTests
 	public void PlayerRegeneratesTenSecondsAfterTheLastHit()
 	{
 		Host.Level(3); // Medium: 100 hit points
-		GameObject.Find("l").SetActive(false); // no waves in the minute this takes
+		GameObject.Find("WaveSpawner").SetActive(false); // no waves in the minute this takes
 		Player p = GameObject.FindWithTag("Player").GetComponent<Player>();
 		Host.Wait(0.9f);                        // hits a frame into a second: the wait counts from its start
 		p.gameObject.SendMessage("ApplyDamage", 15f);

@@ -18,7 +18,7 @@ public class LevelJobsTests
 	{
 		Host.Level(difficulty);
 		Host.Frames(20); // past the first second: a shop opened sooner shuts at once (no hit yet reads as a hit at 0 s)
-		l spawner = One<l>();
+		WaveSpawner spawner = One<WaveSpawner>();
 		GameObject enemy = spawner.enemyToSpawn[0];
 		if (!waves) Object.Destroy(spawner.gameObject);
 		return enemy;
@@ -232,7 +232,7 @@ public class LevelJobsTests
 	public void LockedDoorAndBarrierAreBoughtAndAddSpawnPointsTheDoorOpensAndShuts()
 	{
 		Level(2, true);
-		l spawner = One<l>();
+		WaveSpawner spawner = One<WaveSpawner>();
 		Inventory.playerCredits = 2500;
 		At("Door");
 		Assert.True(Host.Shows("Hold [E] Unlock 1000c"));

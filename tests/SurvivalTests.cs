@@ -39,7 +39,7 @@ public class SurvivalTests
 	public void ClearedWavesBringMoreAndHarderEnemiesAndZappersAtWaveFive()
 	{
 		Host.Level(4);
-		l spawner = One<l>();
+		WaveSpawner spawner = One<WaveSpawner>();
 		GameManager gm = One<GameManager>();
 		int[] spawned = new int[6];
 		float[] slicerHealth = new float[6];
@@ -87,7 +87,7 @@ public class SurvivalTests
 			foreach (AiEnemy e in Engine.All<AiEnemy>().ToList()) e.SendMessage("ApplyDamage", 10000f);
 		}
 		Assert.Equal("Wave 1 Cleared", GameObject.Find("BannerText(Clone)").GetComponent<GUIText>().text);
-		Assert.DoesNotContain(World.Log, e => e.Contains("at l."));
+		Assert.DoesNotContain(World.Log, e => e.Contains("at WaveSpawner."));
 	}
 
 	[Fact]

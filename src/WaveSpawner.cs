@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 [Serializable]
-public class l : MonoBehaviour
+public class WaveSpawner : MonoBehaviour
 {
     public AchievementManagerScript achievementManagerScript;
     public GUISkin Skin;
@@ -37,7 +37,7 @@ public class l : MonoBehaviour
     private int spawnMin;
     private int spawnMax;
 
-    public l()
+    public WaveSpawner()
     {
         this.spawnRange = 1;
         this.maxEnemiesOnScreen = 14;
