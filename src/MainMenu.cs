@@ -171,9 +171,9 @@ public class MainMenu : MonoBehaviour
 		this.windowX = 400f;
 		// The achievements window height follows the screen height minus 100, never below 400. For
 		// example, a 1080-pixel screen gives 980.
-		if ((float)Screen.height > 400f)
+		if (Screen.height > 400f)
 		{
-			this.windowY = (float)(Screen.height - 100);
+			this.windowY = Screen.height - 100;
 		}
 		else
 		{
@@ -347,24 +347,24 @@ public class MainMenu : MonoBehaviour
 				this.selectedMenu = menuWindows.Difficulty;
 				this.audio.PlayOneShot(this.clickAudio, 1f);
 			}
-			float num = (float)(Screen.height / 2 - 50);
+			float viewHeight = Screen.height / 2 - 50;
 			// Viewport width is 896, or the screen width minus 100 when the screen is narrower.
 			// For example, an 800-pixel screen gives a 700-pixel viewport.
-			float num2 = 896f;
-			float num3 = 896f;
-			if ((float)Screen.width < num2)
+			float viewWidth = 896f;
+			float contentWidth = 896f;
+			if (Screen.width < viewWidth)
 			{
-				num2 = (float)(Screen.width - 100);
+				viewWidth = Screen.width - 100;
 			}
 			// On screens narrower than 900 the content is 900 wide, enough for the three 256-wide
 			// thumbnails at x 0, 320 and 640, which end at 896. Horizontal scrolling is how they
 			// are reached.
-			if ((float)Screen.width < 900f)
+			if (Screen.width < 900f)
 			{
-				num3 = 900f;
+				contentWidth = 900f;
 			}
 			// The content height of 0 leaves this view with no vertical scrolling.
-			this.scrollViewVector = GUI.BeginScrollView(new Rect(Screen.width / 2 - num2 / 2f, Screen.height / 2 + this.offsetY, num2, num), this.scrollViewVector, new Rect(0f, 0f, num3, 0f));
+			this.scrollViewVector = GUI.BeginScrollView(new Rect(Screen.width / 2 - viewWidth / 2f, Screen.height / 2 + this.offsetY, viewWidth, viewHeight), this.scrollViewVector, new Rect(0f, 0f, contentWidth, 0f));
 			GUI.Label(new Rect(0f, this.offsetY + 128f, 256f, 25f), "SouthFrost Station", new GUIStyle("LabelCenter"));
 			GUI.Label(new Rect(320f, this.offsetY + 128f, 256f, 25f), "Space Station", new GUIStyle("LabelCenter"));
 			GUI.Label(new Rect(640f, this.offsetY + 128f, 256f, 25f), "CrashWoods", new GUIStyle("LabelCenter"));
@@ -424,7 +424,7 @@ public class MainMenu : MonoBehaviour
 		// in the fadeDir direction and is clamped to 0..1. At the default 0.3, a full fade takes
 		// about 3.3 s, and after 1 s of fading in alpha is 0.7.
 		if (Event.current.type == EventType.Repaint)
-			this.alpha += (float)this.fadeDir * this.fadeSpeed * Time.deltaTime;
+			this.alpha += this.fadeDir * this.fadeSpeed * Time.deltaTime;
 		this.alpha = Mathf.Clamp01(this.alpha);
 		Color color = GUI.color;
 		color.a = this.alpha;
@@ -449,18 +449,18 @@ public class MainMenu : MonoBehaviour
 		this.scrollViewVector = GUI.BeginScrollView(new Rect(0f, 25f, this.windowX, this.windowY - 50f), this.scrollViewVector, new Rect(0f, 0f, 0f, 2250f));
 		for (int i = 0; i < Extensions.get_length(this.achievements); i++)
 		{
-			bool flag;
+			bool unlocked;
 			// Any nonzero stored value counts as unlocked. A missing key reads 0, so the entry is
 			// drawn grey.
 			if (PlayerPrefs.GetFloat(this.achievements[i]) != 0f)
 			{
-				flag = true;
+				unlocked = true;
 			}
 			else
 			{
-				flag = false;
+				unlocked = false;
 			}
-			if (!flag)
+			if (!unlocked)
 			{
 				GUI.color = Color.grey;
 			}
