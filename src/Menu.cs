@@ -185,18 +185,18 @@ public class Menu : MonoBehaviour
         int i = 0;
         while (i < this.achievements.Length)
         {
-            bool t;
+            bool unlocked;
             // An achievement counts as unlocked when its PlayerPrefs float is non-zero. A missing
             // key reads as 0, so it shows grey.
             if (PlayerPrefs.GetFloat(this.achievements[i]) != 0)
             {
-                t = true;
+                unlocked = true;
             }
             else
             {
-                t = false;
+                unlocked = false;
             }
-            if (!(t))
+            if (!(unlocked))
                 GUI.color = Color.grey;
             else
                 GUI.color = Color.white;
