@@ -10,10 +10,10 @@ public class LoadingPage : MonoBehaviour
 	public virtual void Start ()
 	{
 		// The integer Range excludes its max, so every index can be picked. An empty array throws.
-		var temp = (GameObject)UnityEngine.Object.Instantiate (weaponArray[UnityEngine.Random.Range(0, weaponArray.Length)], weaponSpawn.position, weaponSpawn.rotation);
-		temp.layer = 9;
-		temp.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+		var weapon = (GameObject)UnityEngine.Object.Instantiate (weaponArray[UnityEngine.Random.Range(0, weaponArray.Length)], weaponSpawn.position, weaponSpawn.rotation);
+		weapon.layer = 9;
+		weapon.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
 		// Parenting last keeps the spawned weapon's world position and its 0.2 size.
-		temp.transform.parent = weaponSpawn;
+		weapon.transform.parent = weaponSpawn;
 	}
 }
