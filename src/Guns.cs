@@ -387,15 +387,15 @@ public class Guns : MonoBehaviour {
 			// inaccuracy blends from the gun's forward axis toward a random direction. At 0 shots
 			// go straight ahead. At 1 they point in a fully random direction. WeaponSettings sets
 			// it every frame in Update.
-			Vector3 tempVector3 = Vector3.Slerp(transform.TransformDirection(Vector3.forward), Random.onUnitSphere, inaccuracy);
+			Vector3 shotDirection = Vector3.Slerp(transform.TransformDirection(Vector3.forward), Random.onUnitSphere, inaccuracy);
 					
 			//Determine if the gun is able to hit anything, and how.
 			RaycastHit hit;
-			if (Physics.Raycast(transform.position, tempVector3, out hit, range, layerMask))
+			if (Physics.Raycast(transform.position, shotDirection, out hit, range, layerMask))
 			{
 				//Apply gun force.
 				if (hit.rigidbody)
-					hit.rigidbody.AddForceAtPosition(force * tempVector3, hit.point);
+					hit.rigidbody.AddForceAtPosition(force * shotDirection, hit.point);
 	
 				//Determine the location the gun collided with something
 				Vector3 hitPoint = hit.point;
@@ -421,7 +421,7 @@ public class Guns : MonoBehaviour {
 					// The projectile's lifetime is set to the time it takes to cover the hit
 					// distance. For example, a hit 40 m away at bulletSpeed 80 gives 0.5 s, so the
 					// visual bullet ends at the impact point.
-					bullet.GetComponent<SimpleBullet>().lifeTime = bullet.GetComponent<SimpleBullet>().lifeTime = hit.distance / bullet.GetComponent<SimpleBullet>().speed;
+					bullet.GetComponent<SimpleBullet>().lifeTime = hit.distance / bullet.GetComponent<SimpleBullet>().speed;
 					
 					//Wait before spawning another bullet if the gun is set to Multi-Shot, otherwise wait until the bullet hits something before moving on
 					if (multiShot)
