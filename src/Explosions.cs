@@ -70,11 +70,11 @@ public class Explosions : MonoBehaviour
 			hit.SendMessageUpwards("ApplyDamage2", hitPoints, SendMessageOptions.DontRequireReceiver);
 		}
 		colliders = Physics.OverlapSphere(explosionPosition, explosionRadius);
-		foreach (Collider hit2 in colliders)
+		foreach (Collider hit in colliders)
 		{
-			if (hit2.rigidbody)
+			if (hit.rigidbody)
 			{
-				hit2.rigidbody.AddExplosionForce(explosionPower, explosionPosition, explosionRadius, 3.0f);
+				hit.rigidbody.AddExplosionForce(explosionPower, explosionPosition, explosionRadius, 3.0f);
 			}
 		}
 		if (particleEmitter)
@@ -103,10 +103,9 @@ public class Explosions : MonoBehaviour
 		while (shake != 0)
 		{
 			float timer = (Time.time - hitTime) * shakeSpeed;
-			float newPosition = originalPosition + Mathf.Sin(timer) * shakeDistance;
-			Vector3 tempCamPos = cam.transform.localPosition;
-			tempCamPos.x = newPosition;
-			cam.transform.localPosition = tempCamPos;
+			Vector3 camPosition = cam.transform.localPosition;
+			camPosition.x = originalPosition + Mathf.Sin(timer) * shakeDistance;
+			cam.transform.localPosition = camPosition;
 			if (timer > Mathf.PI * 2)
 			{
 				hitTime = Time.time;
@@ -116,9 +115,8 @@ public class Explosions : MonoBehaviour
 			yield return null;
 		}
 		// Camera x is reset to 0, not to the position it had before shaking.
-		float regainPosition = originalPosition;
-		Vector3 tempPos = Camera.main.transform.localPosition;
-		tempPos.x = regainPosition;
-		Camera.main.transform.localPosition = tempPos;
+		Vector3 restoredPosition = Camera.main.transform.localPosition;
+		restoredPosition.x = originalPosition;
+		Camera.main.transform.localPosition = restoredPosition;
 	}
 }
