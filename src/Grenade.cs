@@ -22,7 +22,7 @@ public class Grenade : MonoBehaviour
     {
         GUI.skin = Skin;
         Camera cam = Camera.main;
-        Vector3 dist = cam.WorldToScreenPoint(this.transform.position);
+        Vector3 screenPoint = cam.WorldToScreenPoint(this.transform.position);
         // Rounded to whole units, so 12.6 shows as 13.
         float distance = Mathf.Round(Vector3.Distance(this.transform.position, player.transform.position));
         // Nothing is drawn while the game is paused with a time scale of 0.
@@ -31,8 +31,8 @@ public class Grenade : MonoBehaviour
             GUI.color = Color.yellow;
             // GUI coordinates grow downward while screen points grow upward, so y is flipped
             // against Screen.height; the 16 offset centres the 32-pixel marker on the grenade.
-            GUI.DrawTexture(new Rect(dist.x - 16, Screen.height - dist.y - 16, 32, 32), wayPoint);
-            GUI.Label(new Rect(dist.x + 15, Screen.height - dist.y - 16, 32, 32), distance.ToString());
+            GUI.DrawTexture(new Rect(screenPoint.x - 16, Screen.height - screenPoint.y - 16, 32, 32), wayPoint);
+            GUI.Label(new Rect(screenPoint.x + 15, Screen.height - screenPoint.y - 16, 32, 32), distance.ToString());
         }
     }
 
