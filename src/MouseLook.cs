@@ -55,14 +55,14 @@ public class MouseLook : MonoBehaviour
 		}
 		// Inversion flips only vertical input: the multiplier is +1 normally and -1 with
 		// toggleMouseInvert.
-		float num = Input.GetAxis("Mouse Y") * (!toggleMouseInvert ? 1 : -1);
+		float mouseY = Input.GetAxis("Mouse Y") * (!toggleMouseInvert ? 1 : -1);
 		// While paused, rotation does not accumulate, but the sensitivity block below still runs.
 		if (!(Time.timeScale <= 0))
 		{
 			if (Axis == Axes.MouseXandY)
 			{
 				rotationX += Input.GetAxis("Mouse X") * sensitivityX;
-				rotationY += num * sensitivityY;
+				rotationY += mouseY * sensitivityY;
 				Adjust360andClamp();
 				transform.localRotation = Quaternion.AngleAxis(rotationX, Vector3.up);
 				// Yaw is applied first and pitch second, about the already-yawed local axis.
@@ -79,7 +79,7 @@ public class MouseLook : MonoBehaviour
 				}
 				else
 				{
-					rotationY += num * sensitivityY;
+					rotationY += mouseY * sensitivityY;
 					Adjust360andClamp();
 					transform.localRotation = Quaternion.AngleAxis(rotationY, Vector3.left);
 				}
