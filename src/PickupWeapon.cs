@@ -46,11 +46,10 @@ public class PickupWeapon : MonoBehaviour
 		// check if pause menu is not active, check if player is near and can be seen
 		if (player && Vector3.Distance(transform.position, player.transform.position) < 2 && Time.timeScale > 0 && Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) < 45 && ((UnityEngine.Object)playerWeaponScript.gunEquipped))
 		{
-			GameObject gameObject;
-			gameObject = playerWeaponScript.gunEquipped.gameObject;
+			GameObject equippedGun = playerWeaponScript.gunEquipped.gameObject;
 			
 			// check if the gun that the player has equipped is not the same as this item
-			if (!(gameObject.name == (gunPlayerPrefab.name + "(Clone)")))
+			if (!(equippedGun.name == (gunPlayerPrefab.name + "(Clone)")))
 			{
 				// Red text marks that the player cannot afford it; the label is still drawn.
 				if (inventory.playerCredits < price) GUI.color = Color.red; else GUI.color = Color.white;
