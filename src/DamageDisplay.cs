@@ -15,10 +15,9 @@ public class DamageDisplay : MonoBehaviour {
         
 	
     public virtual void  OnGUI (){
-        float alpha2  = alpha;
        
         Color myColor = GUI.color;
-		myColor.a = alpha2;
+		myColor.a = alpha;
 		GUI.color = myColor; 
         GUI.depth = drawDepth;
 		// Drawn every frame at full screen; alpha alone controls visibility.
