@@ -237,12 +237,12 @@ public class Player : MonoBehaviour
 		
 			// Sense ground
 		
-			RaycastHit hit2;
+			RaycastHit groundHit;
 			
-			if(Physics.Raycast (transform.position, Vector3.down, out hit2, 4.0f)) {
+			if(Physics.Raycast (transform.position, Vector3.down, out groundHit, 4.0f)) {
 				// means snow
-				if(hit2.collider.transform.CompareTag("Untagged")) { Ground = "Snow"; }
-				if(hit2.collider.transform.CompareTag("Concrete")) { Ground = "Concrete"; }
+				if(groundHit.collider.transform.CompareTag("Untagged")) { Ground = "Snow"; }
+				if(groundHit.collider.transform.CompareTag("Concrete")) { Ground = "Concrete"; }
 			}
 		
 			
