@@ -27,7 +27,7 @@ public class RandomCameraShake : MonoBehaviour
     {
         Camera cam = Camera.main;
         float hitTime = Time.time;
-        float originalPosition = new float();
+        float originalPosition = 0;
         int shake = numberOfShakes;
         float shakeDistance = startingShakeDistance;
         audio.PlayOneShot(sound);
