@@ -33,25 +33,21 @@ public class HeartbeatAudio : MonoBehaviour {
     }
 	public virtual void fadeIn()
     {
-        var volume = audio1Volume;
-        if (!(volume >= 1f))
+        if (!(audio1Volume >= 1f))
         {
             // At 0.1 per second, a full fade from 0 to 1 takes about ten seconds.
-            volume += 0.1f * Time.deltaTime;
-            GetComponent<AudioSource>().volume = volume;
-            audio1Volume = volume;
+            audio1Volume += 0.1f * Time.deltaTime;
+            GetComponent<AudioSource>().volume = audio1Volume;
         }
         
 	}
 
 	public virtual void fadeOut()
     {
-        var volume = audio1Volume;
-        if (!(volume <= 0))
+        if (!(audio1Volume <= 0))
         {
-            volume -= 0.1f * Time.deltaTime;
-            GetComponent<AudioSource>().volume = volume;
-            audio1Volume = volume;
+            audio1Volume -= 0.1f * Time.deltaTime;
+            GetComponent<AudioSource>().volume = audio1Volume;
         }
   	}
 
