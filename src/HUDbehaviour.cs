@@ -24,26 +24,22 @@ public class HUDbehaviour : MonoBehaviour
 				// Rect is a struct, so each change edits a copy of pixelInset and must be assigned
 				// back.
 				var widthInset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newWidth;
 				// The Hud texture is stretched to the full screen size.
-				widthInset.width = newWidth = screenWidth;
+				widthInset.width = screenWidth;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = widthInset;
 				var screenHeight = Screen.height;
 				var heightInset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newHeight;
-				heightInset.height = newHeight = screenHeight;
+				heightInset.height = screenHeight;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = heightInset;
 				// Integer halves: on 1920x1080 the inset becomes x -960, y -543, so an odd width
 				// loses half a pixel.
 				var leftEdge = -(Screen.width/2);
 				var xInset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newX;
-				xInset.x = newX = leftEdge;
+				xInset.x = leftEdge;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = xInset;
 				var bottomEdge = -(Screen.height/2) - 3;
 				var yInset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newY;
-				yInset.y = newY = bottomEdge;
+				yInset.y = bottomEdge;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = yInset;
 			} 
 			if (guiType == GUItype.EXPbar) {
@@ -51,29 +47,25 @@ public class HUDbehaviour : MonoBehaviour
 				// screen: EXP 512, progress 510, energy 503, HP 498.
 				var expBarY = Screen.height/2 - 28;
 				var inset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newY;
-				inset.y = newY = expBarY;
+				inset.y = expBarY;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = inset;
 			}
 			if (guiType == GUItype.progressBar) {
 				var progressBarY = Screen.height/2 - 30;
 				var inset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newY;
-				inset.y = newY = progressBarY;
+				inset.y = progressBarY;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = inset;
 			}
 			if (guiType == GUItype.energyBar) {
 				var energyBarY = Screen.height/2 - 37;
 				var inset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newY;
-				inset.y = newY = energyBarY;
+				inset.y = energyBarY;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = inset;
 			} 
 			if (guiType == GUItype.HPbar) {
 				var hpBarY = Screen.height/2 - 42;
 				var inset = ((GUITexture)GetComponent (typeof(GUITexture))).pixelInset;
-				float newY;
-				inset.y = newY = hpBarY;
+				inset.y = hpBarY;
 				((GUITexture)GetComponent (typeof(GUITexture))).pixelInset = inset;
 			}
 		}
