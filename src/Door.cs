@@ -97,46 +97,43 @@ public class Door : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject[] gameObjectsWithTag = null;
+		GameObject[] enemies = null;
 		if (GameObject.FindGameObjectsWithTag("Enemy") != null)
 		{
-			gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Enemy");
+			enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		}
 		else
 		{
 			return null;
 		}
-		GameObject gameObject = null;
-		float num = float.PositiveInfinity;
+		GameObject closest = null;
+		float closestSqrDistance = float.PositiveInfinity;
 		Vector3 position = transform.position;
-		GameObject[] array = gameObjectsWithTag;
-		int i = 0;
-		for (int length = array.Length; i < length; i++)
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			Vector3 vector = array[i].transform.position - position;
-			float sqrMagnitude = vector.sqrMagnitude;
-			if (sqrMagnitude < num)
+			float sqrMagnitude = (enemies[i].transform.position - position).sqrMagnitude;
+			if (sqrMagnitude < closestSqrDistance)
 			{
-				gameObject = array[i];
-				user = array[i];
-				num = sqrMagnitude;
+				closest = enemies[i];
+				user = enemies[i];
+				closestSqrDistance = sqrMagnitude;
 			}
 		}
-		return gameObject;
+		return closest;
 	}
 	void Update()
 	{
-		float num = default(float);
+		float playerSqrDistance = 0;
 		if (Player)
 		{
-			// num is a squared distance, so 10 and 35 mean about 3.2 and 5.9 units. With no Player
+			// The distance is squared, so 10 and 35 mean about 3.2 and 5.9 units. With no Player
 			// it stays 0, which counts as near.
-			num = (Player.transform.position - transform.position).sqrMagnitude;
+			playerSqrDistance = (Player.transform.position - transform.position).sqrMagnitude;
 		}
 		FindClosestUser();
 		if (!doorLocked)
 		{
-			if (!(num >= 10) && !(Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) >= 45))
+			if (!(playerSqrDistance >= 10) && !(Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) >= 45))
 			{
 				if (Input.GetButton("Interact"))
 				{
@@ -148,7 +145,7 @@ public class Door : MonoBehaviour
 			}
 			// Auto-close is considered only once the player is past about 5.9 units and no enemy
 			// user is within 5.
-			if (!(num <= 35))
+			if (!(playerSqrDistance <= 35))
 			{
 				if (user)
 				{
@@ -200,8 +197,7 @@ public class Door : MonoBehaviour
 					{
 						if (spawnPointUnlocked != null)
 						{
-							int i = 0;
-							for (; i < spawnPointUnlocked.Length; i++)
+							for (int i = 0; i < spawnPointUnlocked.Length; i++)
 							{
 								// spawner must be assigned whenever spawnPointUnlocked has
 								// entries.
@@ -221,11 +217,11 @@ public class Door : MonoBehaviour
 		}
 		// The countdown runs while the player is beyond about 3.2 units and resets to 3 once they
 		// come back. This keeps the door open about 3 s after they leave.
-		if (open && !(num <= 10))
+		if (open && !(playerSqrDistance <= 10))
 		{
 			lastOpenTime -= Time.deltaTime;
 		}
-		if (open && !(num >= 10))
+		if (open && !(playerSqrDistance >= 10))
 		{
 			lastOpenTime = 3f;
 		}
