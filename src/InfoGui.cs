@@ -45,7 +45,7 @@ public class InfoGui : MonoBehaviour
 		var letters = newText.ToCharArray ();
 		var letterCount = letters.Length;
 		while (index < letterCount) {
-			currentWord = currentWord + (char)letters[index];
+			currentWord = currentWord + letters[index];
 			yield return new WaitForSeconds(letterPause);
 			index++;
 		}
