@@ -11,10 +11,9 @@ public class AnimatedGUI : MonoBehaviour
 
 	public virtual System.Collections.IEnumerator PlayAnim ()
 	{
-		var targetPixelInset = new Rect ();
 		// Integer division: on a 1080-pixel-high screen the overlay's inset y is 540 - 95 = 445.
 		var centerPixel = Screen.height / 2 - 95;
-		targetPixelInset = guiTexture.pixelInset;
+		var targetPixelInset = guiTexture.pixelInset;
 		targetPixelInset.y = centerPixel;
 		guiTexture.pixelInset = targetPixelInset;
 		// At 10 frames per second each texture stays up for 0.1 seconds.
