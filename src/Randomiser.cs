@@ -48,8 +48,7 @@ public class Randomiser : MonoBehaviour
 		// The box moves to a random spawn location at start, unless there is only one location.
 		StartCoroutine(Relocate());
 		
-		dynamic difficulty;
-		difficulty = ((dynamic)gameManager.GetComponent("GameManager")).difficulty;
+		dynamic difficulty = ((dynamic)gameManager.GetComponent("GameManager")).difficulty;
 		// The price set in the inspector is overridden for difficulty 1 to 4; any other difficulty
 		// keeps it.
 		if (difficulty == 1) price = 700;
@@ -137,10 +136,9 @@ public class Randomiser : MonoBehaviour
 		Instantiate(spawnParticle, transform.position, transform.rotation);
 		if(spawnLocations != null)
 		{
-			GameObject newLocation;
 			// Random.Range with int arguments excludes the upper bound, so every index from 0 to
 			// Length - 1 can be picked.
-			newLocation = spawnLocations[UnityEngine.Random.Range(0, spawnLocations.Length)];
+			GameObject newLocation = spawnLocations[UnityEngine.Random.Range(0, spawnLocations.Length)];
 			transform.position = newLocation.transform.position;
 			transform.rotation = newLocation.transform.rotation;
 		}
