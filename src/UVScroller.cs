@@ -11,9 +11,9 @@ public class UVScroller : MonoBehaviour
 		var offset = Time.time * scrollSpeed;
 		// Renderer.material is this renderer's own instance, so other objects using the asset do
 		// not scroll.
-		var mySharedMaterial = renderer.material;
+		var material = renderer.material;
 		{
-			mySharedMaterial.SetTextureOffset("_MainTex", new Vector2(0, offset));
+			material.SetTextureOffset("_MainTex", new Vector2(0, offset));
 		}
 	}
 }
