@@ -29,7 +29,7 @@ public class WaveSpawner : MonoBehaviour
     private int enemySpawnedCount;
     private int enemysLeft;
     private bool ready;
-    private object GameManager;
+    private object gameManager;
     public float nextWaveTime;
     private float sprintChance;
     public float difficulty;
@@ -50,7 +50,7 @@ public class WaveSpawner : MonoBehaviour
         this.sprintChance = 2.5f;
         this.difficulty = 2f;
         this.seconds = 10f;
-        this.spawnMin = 0x2c;
+        this.spawnMin = 44;
         this.spawnMax = 100;
     }
 
@@ -85,11 +85,11 @@ public class WaveSpawner : MonoBehaviour
 
     public virtual void DisplayWave()
     {
-        Transform transform = (Transform) Instantiate(this.guitext, new Vector3(0.5099999f, 0.6594343f, 0f), base.transform.rotation);
-        this.guitextCurrent = transform;
-        ((GUIText) transform.GetComponent(typeof(GUIText))).fontSize = 100;
-        ((GUIText) transform.GetComponent(typeof(GUIText))).text = "Wave " + this.wave + " Cleared";
-        Fade.use.StartCoroutine_Auto(Fade.use.Alpha(((GUIText) transform.GetComponent(typeof(GUIText))).material, 1f, -2f, 5f));
+        Transform banner = (Transform) Instantiate(this.guitext, new Vector3(0.5099999f, 0.6594343f, 0f), base.transform.rotation);
+        this.guitextCurrent = banner;
+        ((GUIText) banner.GetComponent(typeof(GUIText))).fontSize = 100;
+        ((GUIText) banner.GetComponent(typeof(GUIText))).text = "Wave " + this.wave + " Cleared";
+        Fade.use.StartCoroutine_Auto(Fade.use.Alpha(((GUIText) banner.GetComponent(typeof(GUIText))).material, 1f, -2f, 5f));
     }
 
     /// <summary>
@@ -100,12 +100,12 @@ public class WaveSpawner : MonoBehaviour
     {
         if ((this.wave == 5) && (this.enemyWave5 != null))
         {
-            this.spawnMax = 0x55;
-            this.spawnMin = 0x1f;
+            this.spawnMax = 85;
+            this.spawnMin = 31;
         }
         if ((this.wave == 8) && (this.enemyWave8 != null))
         {
-            this.spawnMin = 0x15;
+            this.spawnMin = 21;
         }
         if ((this.wave == 12) && (this.enemyWave12 != null))
         {
@@ -119,31 +119,31 @@ public class WaveSpawner : MonoBehaviour
         // bucket. Lowering spawnMin at waves 5, 8, 12 and 15 opens buckets for slots 2, 0/3, 4 and
         // 5 in turn. Those slots must exist by then, with enemyToSpawn holding at least six
         // entries.
-        int num = UnityEngine.Random.Range(this.spawnMin, this.spawnMax);
-        GameObject obj2 = null;
-        if (num <= 10)
+        int roll = UnityEngine.Random.Range(this.spawnMin, this.spawnMax);
+        GameObject prefab = null;
+        if (roll <= 10)
         {
             // The buckets are checked in order with no else, but their ranges don't overlap, so
             // exactly one assignment wins.
-            obj2 = this.enemyToSpawn[5];
+            prefab = this.enemyToSpawn[5];
         }
-        if ((num >= 11) && (num <= 20))
+        if ((roll >= 11) && (roll <= 20))
         {
-            obj2 = this.enemyToSpawn[4];
+            prefab = this.enemyToSpawn[4];
         }
-        if ((num >= 0x15) && (num <= 30))
+        if ((roll >= 21) && (roll <= 30))
         {
-            obj2 = (UnityEngine.Random.Range(0, 2) != 0) ? this.enemyToSpawn[0] : this.enemyToSpawn[3];
+            prefab = (UnityEngine.Random.Range(0, 2) != 0) ? this.enemyToSpawn[0] : this.enemyToSpawn[3];
         }
-        if ((num >= 0x1f) && (num <= 0x2b))
+        if ((roll >= 31) && (roll <= 43))
         {
-            obj2 = this.enemyToSpawn[2];
+            prefab = this.enemyToSpawn[2];
         }
-        if (num >= 0x2c)
+        if (roll >= 44)
         {
-            obj2 = (UnityEngine.Random.Range(0, 3) == 0) ? this.enemyToSpawn[1] : this.enemyToSpawn[0];
+            prefab = (UnityEngine.Random.Range(0, 3) == 0) ? this.enemyToSpawn[1] : this.enemyToSpawn[0];
         }
-        return obj2;
+        return prefab;
     }
 
     public virtual void OnDrawGizmos()
@@ -166,7 +166,7 @@ public class WaveSpawner : MonoBehaviour
             if (((Time.timeScale > 0f) && (this.seconds >= 0f)) && ((Time.time - this.timeTillNextRound) >= (this.nextWaveTime - this.nextWaveTime)) && ((Time.time - this.timeTillNextRound) < this.nextWaveTime))
             {
                 GUIStyle style = new GUIStyle("LabelCenter");
-                GUI.Label(new Rect((float) (Screen.width / 2 - 100), 50f, 200f, 30f), "Incoming Wave... " + Mathf.Round(this.seconds).ToString(), style);
+                GUI.Label(new Rect(Screen.width / 2 - 100, 50f, 200f, 30f), "Incoming Wave... " + Mathf.Round(this.seconds).ToString(), style);
             }
         }
     }
@@ -176,7 +176,7 @@ public class WaveSpawner : MonoBehaviour
         this.seconds = this.nextWaveTime;
         if (GameObject.Find("_GameManager"))
         {
-            this.GameManager = GameObject.Find("_GameManager").GetComponent("GameManager");
+            this.gameManager = GameObject.Find("_GameManager").GetComponent("GameManager");
         }
         this.achievementManagerScript = (AchievementManagerScript) GameObject.Find("_AchievementManager").GetComponent(typeof(AchievementManagerScript));
         if (GameObject.FindWithTag("Player"))
@@ -186,20 +186,19 @@ public class WaveSpawner : MonoBehaviour
         // Only difficulties 1 to 4 change spawnTime. Any other value, including a missing key read
         // as 0, keeps the default 2 seconds.
         this.difficulty = PlayerPrefs.GetFloat("CurrentDifficulty");
-        float num = this.difficulty;
-        if (num == 1f)
+        if (this.difficulty == 1f)
         {
             this.spawnTime = 6f;
         }
-        else if (num == 2f)
+        else if (this.difficulty == 2f)
         {
             this.spawnTime = 5f;
         }
-        else if (num == 3f)
+        else if (this.difficulty == 3f)
         {
             this.spawnTime = 3.5f;
         }
-        else if (num == 4f)
+        else if (this.difficulty == 4f)
         {
             this.spawnTime = 2f;
         }
@@ -227,15 +226,15 @@ public class WaveSpawner : MonoBehaviour
         // parents every enemy here. A wave ends when none remain and the full maxEnemyCount has
         // been spawned.
         this.enemysLeft = base.transform.childCount - this.totalSpawns;
-        if (this.GameManager != null)
-            RuntimeServices.SetProperty(this.GameManager, "survivalWaves", this.wave);
+        if (this.gameManager != null)
+            RuntimeServices.SetProperty(this.gameManager, "survivalWaves", this.wave);
         if ((this.enemysLeft == 0) && (this.enemySpawnedCount == this.maxEnemyCount))
         {
             this.StartCoroutine_Auto(this.nextWave());
         }
         // The cleared banner's font shrinks from 100 by about 50 points per second, stopping once
         // it is 25 or less.
-        if (this.guitextCurrent && (((GUIText) this.guitextCurrent.GetComponent(typeof(GUIText))).fontSize > 0x19))
+        if (this.guitextCurrent && (((GUIText) this.guitextCurrent.GetComponent(typeof(GUIText))).fontSize > 25))
         {
             ((GUIText) this.guitextCurrent.GetComponent(typeof(GUIText))).fontSize = (int) (((GUIText) this.guitextCurrent.GetComponent(typeof(GUIText))).fontSize - 25 * Time.deltaTime * 2);
         }
@@ -323,7 +322,7 @@ public class WaveSpawner : MonoBehaviour
                 this.nextWaveTime = this.nextWaveTime + 1f;
             }
             // After wave 17 the on-screen cap grows by one per wave, up to 24.
-            if ((this.wave > 0x11) && (this.maxEnemiesOnScreen < 24f))
+            if ((this.wave > 17) && (this.maxEnemiesOnScreen < 24f))
             {
                 this.maxEnemiesOnScreen = this.maxEnemiesOnScreen + 1f;
             }
@@ -350,7 +349,7 @@ public class WaveSpawner : MonoBehaviour
                 this.enemyToSpawnHealth = this.enemyToSpawnHealth * 1.1f;
                 // Past wave 10 the count grows quadratically with an offset. Wave 11: 0.0842*121 +
                 // 0.1954*11 + 22.05 ≈ 34.4, giving 34.
-                this.maxEnemyCount = (int) Mathf.Round((0.0842f * Mathf.Pow((float) this.wave, 2f)) + (0.1954f * this.wave) + 22.05f);
+                this.maxEnemyCount = (int) Mathf.Round((0.0842f * Mathf.Pow(this.wave, 2f)) + (0.1954f * this.wave) + 22.05f);
             }
             else
             {
@@ -359,7 +358,7 @@ public class WaveSpawner : MonoBehaviour
                 this.enemyToSpawnHealth = this.enemyToSpawnHealth + 100f;
                 // For waves 2 to 10 the linear term is scaled by 10. Wave 2: 0.337 + 3.908 ≈ 4.2,
                 // giving 4.
-                this.maxEnemyCount = (int) Mathf.Round((0.0842f * Mathf.Pow((float) this.wave, 2f)) + ((0.1954f * this.wave) * 10f));
+                this.maxEnemyCount = (int) Mathf.Round((0.0842f * Mathf.Pow(this.wave, 2f)) + ((0.1954f * this.wave) * 10f));
             }
             if (this.sprintChance < 50f)
             {
