@@ -83,8 +83,7 @@ public class AchievementManagerScript : MonoBehaviour
 		// Only exact totals match here, so a count that skips over 1000 or 10000 never grants
 		// these trophies. While the total stays on a milestone this runs every frame, and the flag
 		// check inside stops repeat grants.
-		int num = totalKills;
-		switch (num)
+		switch (totalKills)
 		{
 			case 1000:
 				{
@@ -272,55 +271,55 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void LoadAchievements()
 	{
 		// A missing key reads as 0, so a trophy that was never saved stays locked.
-		if ((double)PlayerPrefs.GetFloat("Prosper") == 1)
+		if (PlayerPrefs.GetFloat("Prosper") == 1)
 		{
 			Prosper = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Relentless") == 1)
+		if (PlayerPrefs.GetFloat("Relentless") == 1)
 		{
 			Relentless = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Legendary") == 1)
+		if (PlayerPrefs.GetFloat("Legendary") == 1)
 		{
 			Legendary = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Mystery") == 1)
+		if (PlayerPrefs.GetFloat("Mystery") == 1)
 		{
 			Mystery = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Moneyman") == 1)
+		if (PlayerPrefs.GetFloat("Moneyman") == 1)
 		{
 			Moneyman = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Livalink") == 1)
+		if (PlayerPrefs.GetFloat("Livalink") == 1)
 		{
 			Livalink = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Backstage") == 1)
+		if (PlayerPrefs.GetFloat("Backstage") == 1)
 		{
 			Backstage = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Lonewolf") == 1)
+		if (PlayerPrefs.GetFloat("Lonewolf") == 1)
 		{
 			Lonewolf = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Riltking") == 1)
+		if (PlayerPrefs.GetFloat("Riltking") == 1)
 		{
 			Riltking = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Gardener") == 1)
+		if (PlayerPrefs.GetFloat("Gardener") == 1)
 		{
 			Gardener = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Marathon") == 1)
+		if (PlayerPrefs.GetFloat("Marathon") == 1)
 		{
 			Marathon = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Hothead") == 1)
+		if (PlayerPrefs.GetFloat("Hothead") == 1)
 		{
 			Hothead = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Thenoob") == 1)
+		if (PlayerPrefs.GetFloat("Thenoob") == 1)
 		{
 			Thenoob = true;
 		}
@@ -331,8 +330,7 @@ public class AchievementManagerScript : MonoBehaviour
 		// These counters are not saved. Each rewards only the exact count in its case, so every
 		// tier pays once per session until the counter is reset elsewhere.
 		multiKillCount++;
-		int num = multiKillCount;
-		switch (num)
+		switch (multiKillCount)
 		{
 			case 4:
 				{
@@ -370,8 +368,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Reloads()
 	{
 		reloadCount++;
-		int num = reloadCount;
-		switch (num)
+		switch (reloadCount)
 		{
 			// The icon asset named Reload10 is shown at the 15th reload.
 			case 15:
@@ -394,8 +391,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Headshots()
 	{
 		HeadshotCount++;
-		int num = HeadshotCount;
-		switch (num)
+		switch (HeadshotCount)
 		{
 			case 10:
 				{
@@ -431,8 +427,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Melees()
 	{
 		MeleeCount++;
-		int num = MeleeCount;
-		switch (num)
+		switch (MeleeCount)
 		{
 			case 10:
 				{
