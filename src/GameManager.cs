@@ -25,28 +25,27 @@ public class GameManager : MonoBehaviour
         this.achievementManagerScript =
             (AchievementManagerScript) GameObject.Find(@"_AchievementManager").GetComponent(typeof (AchievementManagerScript));
         this.difficulty = PlayerPrefs.GetFloat(@"CurrentDifficulty");
-        float a = this.difficulty;
         // Difficulties 1 to 4 set hit points to 200, 150, 100 and 65. Any other value leaves hit
         // points unchanged and the difficulty name unset.
-        if (a == 1)
+        if (this.difficulty == 1)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 200);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 200);
             this.currentDifficulty = @"Noob";
         }
-        else if (a == 2)
+        else if (this.difficulty == 2)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 150);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 150);
             this.currentDifficulty = @"Easy";
         }
-        else if (a == 3)
+        else if (this.difficulty == 3)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 100);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 100);
             this.currentDifficulty = @"Medium";
         }
-        else if (a == 4)
+        else if (this.difficulty == 4)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 65);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 65);
