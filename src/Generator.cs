@@ -42,8 +42,7 @@ public class Generator : MonoBehaviour
 	{
 		return;
 	}
-	Camera camera = Camera.main;
-	Vector3 vector = camera.WorldToScreenPoint(transform.position);
+	Vector3 vector = Camera.main.WorldToScreenPoint(transform.position);
 	// The marker shows only beyond 10 units and within 45° of view. Screen y is flipped because
 	// WorldToScreenPoint measures from the bottom and GUI measures from the top.
 	if (!(Time.timeScale <= 0) && !(Vector3.Distance(transform.position, player.transform.position) <= 10) && !(Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) >= 45))

@@ -38,8 +38,7 @@ public class Neutralize : MonoBehaviour
 		{
 			return;
 		}
-		Camera camera = Camera.main;
-		Vector3 vector = camera.WorldToScreenPoint(transform.position);
+		Vector3 vector = Camera.main.WorldToScreenPoint(transform.position);
 		// The red "!" marker shows only beyond 4 units and inside a 45° view cone.
 		if (!(Time.timeScale <= 0) && !(Vector3.Distance(transform.position, player.transform.position) <= 4) && !(Vector3.Angle(transform.position - Camera.main.transform.position, Camera.main.transform.forward) >= 45))
 		{
