@@ -467,28 +467,28 @@ public class AchievementManagerScript : MonoBehaviour
 		// The margin is worked out again from the current screen width. Example: a 1280-pixel-wide
 		// screen gives a 64-pixel margin.
 		edgeMargin = Screen.width * 0.05f;
-		GUITexture gUITexture = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
+		GUITexture badge = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
 		// The texture must exist under Resources/Achievements with the trophy's name, or reading
 		// its width fails.
 		Texture texture = (Texture)Resources.Load(RuntimeServices.op_Addition("Achievements/", achievementText));
-		gUITexture.texture = texture;
-		Rect pixelInset = gUITexture.pixelInset;
+		badge.texture = texture;
+		Rect pixelInset = badge.pixelInset;
 		pixelInset.width = texture.width;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		badge.pixelInset = pixelInset;
+		pixelInset = badge.pixelInset;
 		pixelInset.height = texture.height;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		badge.pixelInset = pixelInset;
+		pixelInset = badge.pixelInset;
 		// The badge starts fully off the left edge, its width plus 100 pixels to the left, so
 		// AchievementScript can slide it into view.
 		pixelInset.x = -(texture.width + 100);
-		gUITexture.pixelInset = pixelInset;
+		badge.pixelInset = pixelInset;
 		// The top edge sits one margin below the top of the screen. Example: height 720, texture
 		// 128, margin 64 gives y = 528.
 		object top = RuntimeServices.InvokeBinaryOperator("op_Subtraction", Screen.height - texture.height, edgeMargin);
-		pixelInset = gUITexture.pixelInset;
+		pixelInset = badge.pixelInset;
 		pixelInset.y = RuntimeServices.UnboxSingle(top);
-		gUITexture.pixelInset = pixelInset;
+		badge.pixelInset = pixelInset;
 		AchievementScript achievementScript = (AchievementScript)gameObject.AddComponent(typeof(AchievementScript));
 		// AchievementScript gets the same margin that was used to place the badge.
 		achievementScript.edgeMargin = RuntimeServices.UnboxSingle(edgeMargin);
@@ -500,16 +500,16 @@ public class AchievementManagerScript : MonoBehaviour
 		gameObject.transform.position = new Vector3(0, 0, Time.time);
 		gameObject.transform.localScale = new Vector3(0, 0, 0);
 		gameObject.layer = 8;
-		GUITexture gUITexture = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
+		GUITexture icon = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
 		Texture texture = (Texture)Resources.Load(RuntimeServices.op_Addition("Icons/", achievementText));
-		gUITexture.texture = texture;
-		Rect pixelInset = gUITexture.pixelInset;
+		icon.texture = texture;
+		Rect pixelInset = icon.pixelInset;
 		// Icons are always shown at 256 by 256 pixels, whatever the texture's own size.
 		pixelInset.width = 256;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		icon.pixelInset = pixelInset;
+		pixelInset = icon.pixelInset;
 		pixelInset.height = 256;
-		gUITexture.pixelInset = pixelInset;
+		icon.pixelInset = pixelInset;
 		gameObject.AddComponent(typeof(RewardScript));
 	}
 
