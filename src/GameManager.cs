@@ -140,15 +140,15 @@ public class GameManager : MonoBehaviour
         hsName = name;
         for (int i = 0; i < 10; i++)
         {
-            if (PlayerPrefs.HasKey(@i + @"HScore"))
+            if (PlayerPrefs.HasKey(i + @"HScore"))
             {
                 // Comparison is strict, so a new score equal to a stored one goes below it.
-                if (PlayerPrefs.GetInt(@i + @"HScore") < hscore)
+                if (PlayerPrefs.GetInt(i + @"HScore") < hscore)
                 {
-                    storedscore = PlayerPrefs.GetInt(@i + @"HScore");
-                    storedName = PlayerPrefs.GetString(@i + @"HScoreName");
-                    PlayerPrefs.SetInt(@i + @"HScore", hscore);
-                    PlayerPrefs.SetString(@i + @"HScoreName", hsName);
+                    storedscore = PlayerPrefs.GetInt(i + @"HScore");
+                    storedName = PlayerPrefs.GetString(i + @"HScoreName");
+                    PlayerPrefs.SetInt(i + @"HScore", hscore);
+                    PlayerPrefs.SetString(i + @"HScoreName", hsName);
                     hscore = storedscore;
                     hsName = storedName;
                 }
@@ -157,8 +157,8 @@ public class GameManager : MonoBehaviour
             {
                 // An empty slot takes the carried entry. The carry then becomes 0 with no name, so
                 // any later empty slots are filled with zero scores.
-                PlayerPrefs.SetInt(@i + @"HScore", hscore);
-                PlayerPrefs.SetString(@i + @"HScoreName", hsName);
+                PlayerPrefs.SetInt(i + @"HScore", hscore);
+                PlayerPrefs.SetString(i + @"HScoreName", hsName);
                 hscore = 0;
                 hsName = String.Empty;
             }
