@@ -83,8 +83,7 @@ public class AchievementManagerScript : MonoBehaviour
 		// Only exact totals match here, so a count that skips over 1000 or 10000 never grants
 		// these trophies. While the total stays on a milestone this runs every frame, and the flag
 		// check inside stops repeat grants.
-		int num = totalKills;
-		switch (num)
+		switch (totalKills)
 		{
 			case 1000:
 				{
@@ -272,55 +271,55 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void LoadAchievements()
 	{
 		// A missing key reads as 0, so a trophy that was never saved stays locked.
-		if ((double)PlayerPrefs.GetFloat("Prosper") == 1)
+		if (PlayerPrefs.GetFloat("Prosper") == 1)
 		{
 			Prosper = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Relentless") == 1)
+		if (PlayerPrefs.GetFloat("Relentless") == 1)
 		{
 			Relentless = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Legendary") == 1)
+		if (PlayerPrefs.GetFloat("Legendary") == 1)
 		{
 			Legendary = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Mystery") == 1)
+		if (PlayerPrefs.GetFloat("Mystery") == 1)
 		{
 			Mystery = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Moneyman") == 1)
+		if (PlayerPrefs.GetFloat("Moneyman") == 1)
 		{
 			Moneyman = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Livalink") == 1)
+		if (PlayerPrefs.GetFloat("Livalink") == 1)
 		{
 			Livalink = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Backstage") == 1)
+		if (PlayerPrefs.GetFloat("Backstage") == 1)
 		{
 			Backstage = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Lonewolf") == 1)
+		if (PlayerPrefs.GetFloat("Lonewolf") == 1)
 		{
 			Lonewolf = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Riltking") == 1)
+		if (PlayerPrefs.GetFloat("Riltking") == 1)
 		{
 			Riltking = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Gardener") == 1)
+		if (PlayerPrefs.GetFloat("Gardener") == 1)
 		{
 			Gardener = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Marathon") == 1)
+		if (PlayerPrefs.GetFloat("Marathon") == 1)
 		{
 			Marathon = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Hothead") == 1)
+		if (PlayerPrefs.GetFloat("Hothead") == 1)
 		{
 			Hothead = true;
 		}
-		if ((double)PlayerPrefs.GetFloat("Thenoob") == 1)
+		if (PlayerPrefs.GetFloat("Thenoob") == 1)
 		{
 			Thenoob = true;
 		}
@@ -331,8 +330,7 @@ public class AchievementManagerScript : MonoBehaviour
 		// These counters are not saved. Each rewards only the exact count in its case, so every
 		// tier pays once per session until the counter is reset elsewhere.
 		multiKillCount++;
-		int num = multiKillCount;
-		switch (num)
+		switch (multiKillCount)
 		{
 			case 4:
 				{
@@ -370,8 +368,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Reloads()
 	{
 		reloadCount++;
-		int num = reloadCount;
-		switch (num)
+		switch (reloadCount)
 		{
 			// The icon asset named Reload10 is shown at the 15th reload.
 			case 15:
@@ -394,8 +391,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Headshots()
 	{
 		HeadshotCount++;
-		int num = HeadshotCount;
-		switch (num)
+		switch (HeadshotCount)
 		{
 			case 10:
 				{
@@ -431,8 +427,7 @@ public class AchievementManagerScript : MonoBehaviour
 	public virtual void Melees()
 	{
 		MeleeCount++;
-		int num = MeleeCount;
-		switch (num)
+		switch (MeleeCount)
 		{
 			case 10:
 				{
@@ -472,28 +467,28 @@ public class AchievementManagerScript : MonoBehaviour
 		// The margin is worked out again from the current screen width. Example: a 1280-pixel-wide
 		// screen gives a 64-pixel margin.
 		edgeMargin = Screen.width * 0.05f;
-		GUITexture gUITexture = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
+		GUITexture badge = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
 		// The texture must exist under Resources/Achievements with the trophy's name, or reading
 		// its width fails.
 		Texture texture = (Texture)Resources.Load(RuntimeServices.op_Addition("Achievements/", achievementText));
-		gUITexture.texture = texture;
-		Rect pixelInset = gUITexture.pixelInset;
+		badge.texture = texture;
+		Rect pixelInset = badge.pixelInset;
 		pixelInset.width = texture.width;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		badge.pixelInset = pixelInset;
+		pixelInset = badge.pixelInset;
 		pixelInset.height = texture.height;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		badge.pixelInset = pixelInset;
+		pixelInset = badge.pixelInset;
 		// The badge starts fully off the left edge, its width plus 100 pixels to the left, so
 		// AchievementScript can slide it into view.
 		pixelInset.x = -(texture.width + 100);
-		gUITexture.pixelInset = pixelInset;
+		badge.pixelInset = pixelInset;
 		// The top edge sits one margin below the top of the screen. Example: height 720, texture
 		// 128, margin 64 gives y = 528.
 		object top = RuntimeServices.InvokeBinaryOperator("op_Subtraction", Screen.height - texture.height, edgeMargin);
-		pixelInset = gUITexture.pixelInset;
+		pixelInset = badge.pixelInset;
 		pixelInset.y = RuntimeServices.UnboxSingle(top);
-		gUITexture.pixelInset = pixelInset;
+		badge.pixelInset = pixelInset;
 		AchievementScript achievementScript = (AchievementScript)gameObject.AddComponent(typeof(AchievementScript));
 		// AchievementScript gets the same margin that was used to place the badge.
 		achievementScript.edgeMargin = RuntimeServices.UnboxSingle(edgeMargin);
@@ -505,16 +500,16 @@ public class AchievementManagerScript : MonoBehaviour
 		gameObject.transform.position = new Vector3(0, 0, Time.time);
 		gameObject.transform.localScale = new Vector3(0, 0, 0);
 		gameObject.layer = 8;
-		GUITexture gUITexture = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
+		GUITexture icon = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
 		Texture texture = (Texture)Resources.Load(RuntimeServices.op_Addition("Icons/", achievementText));
-		gUITexture.texture = texture;
-		Rect pixelInset = gUITexture.pixelInset;
+		icon.texture = texture;
+		Rect pixelInset = icon.pixelInset;
 		// Icons are always shown at 256 by 256 pixels, whatever the texture's own size.
 		pixelInset.width = 256;
-		gUITexture.pixelInset = pixelInset;
-		pixelInset = gUITexture.pixelInset;
+		icon.pixelInset = pixelInset;
+		pixelInset = icon.pixelInset;
 		pixelInset.height = 256;
-		gUITexture.pixelInset = pixelInset;
+		icon.pixelInset = pixelInset;
 		gameObject.AddComponent(typeof(RewardScript));
 	}
 

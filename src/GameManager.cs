@@ -25,28 +25,27 @@ public class GameManager : MonoBehaviour
         this.achievementManagerScript =
             (AchievementManagerScript) GameObject.Find(@"_AchievementManager").GetComponent(typeof (AchievementManagerScript));
         this.difficulty = PlayerPrefs.GetFloat(@"CurrentDifficulty");
-        float a = this.difficulty;
         // Difficulties 1 to 4 set hit points to 200, 150, 100 and 65. Any other value leaves hit
         // points unchanged and the difficulty name unset.
-        if (a == 1)
+        if (this.difficulty == 1)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 200);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 200);
             this.currentDifficulty = @"Noob";
         }
-        else if (a == 2)
+        else if (this.difficulty == 2)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 150);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 150);
             this.currentDifficulty = @"Easy";
         }
-        else if (a == 3)
+        else if (this.difficulty == 3)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 100);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 100);
             this.currentDifficulty = @"Medium";
         }
-        else if (a == 4)
+        else if (this.difficulty == 4)
         {
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "maximumHitPoints", 65);
             RuntimeServices.SetProperty(this.player.GetComponent("Player"), "hitPoints", 65);
@@ -141,15 +140,15 @@ public class GameManager : MonoBehaviour
         hsName = name;
         for (int i = 0; i < 10; i++)
         {
-            if (PlayerPrefs.HasKey(@i + @"HScore"))
+            if (PlayerPrefs.HasKey(i + @"HScore"))
             {
                 // Comparison is strict, so a new score equal to a stored one goes below it.
-                if (PlayerPrefs.GetInt(@i + @"HScore") < hscore)
+                if (PlayerPrefs.GetInt(i + @"HScore") < hscore)
                 {
-                    storedscore = PlayerPrefs.GetInt(@i + @"HScore");
-                    storedName = PlayerPrefs.GetString(@i + @"HScoreName");
-                    PlayerPrefs.SetInt(@i + @"HScore", hscore);
-                    PlayerPrefs.SetString(@i + @"HScoreName", hsName);
+                    storedscore = PlayerPrefs.GetInt(i + @"HScore");
+                    storedName = PlayerPrefs.GetString(i + @"HScoreName");
+                    PlayerPrefs.SetInt(i + @"HScore", hscore);
+                    PlayerPrefs.SetString(i + @"HScoreName", hsName);
                     hscore = storedscore;
                     hsName = storedName;
                 }
@@ -158,8 +157,8 @@ public class GameManager : MonoBehaviour
             {
                 // An empty slot takes the carried entry. The carry then becomes 0 with no name, so
                 // any later empty slots are filled with zero scores.
-                PlayerPrefs.SetInt(@i + @"HScore", hscore);
-                PlayerPrefs.SetString(@i + @"HScoreName", hsName);
+                PlayerPrefs.SetInt(i + @"HScore", hscore);
+                PlayerPrefs.SetString(i + @"HScoreName", hsName);
                 hscore = 0;
                 hsName = String.Empty;
             }
