@@ -57,7 +57,7 @@ public class InfoGui : MonoBehaviour
 		if (displayInfoWindow && !accepted && !(Time.timeScale <= 0) && Camera.main && gameMode != gameModes.None) {
 			// Window id 6 must stay unique among windows drawn at once. Its top sits 150 pixels
 			// above the middle, centring the 300-high window.
-			GUI.Window (6, new Rect(15, Screen.height / 2 - 150, windowX, windowY), new GUI.WindowFunction(_InfoGui_screenWindow), Name, new GUIStyle("Window"));
+			GUI.Window (6, new Rect(15, Screen.height / 2 - 150, windowX, windowY), new GUI.WindowFunction(screenWindow), Name, new GUIStyle("Window"));
 		}
 	}
 
@@ -85,7 +85,7 @@ public class InfoGui : MonoBehaviour
 		}
 	}
 
-	public virtual void _InfoGui_screenWindow (int windowID)
+	public virtual void screenWindow (int windowID)
 	{
 		GUI.skin = Skin;
 		GUI.Label (new Rect(5, 30, 190, 240), currentWord, new GUIStyle("LabelArial"));
