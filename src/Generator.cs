@@ -128,7 +128,7 @@ public class Generator : MonoBehaviour
 		Transform lossText = (Transform)UnityEngine.Object.Instantiate(guitext, new Vector3(0.5099999f, 0.6594343f, 0), transform.rotation);
 		(lossText.GetComponent(typeof(GUIText)) as GUIText).material.color = Color.red;
 		(lossText.GetComponent(typeof(GUIText)) as GUIText).text = "Generator Lost";
-		Fade.use.StartCoroutine(Fade.use.Alpha((object)((lossText.GetComponent(typeof(GUIText)) as GUIText)).material, 1f, -1f, 5f));
+		Fade.use.StartCoroutine(Fade.use.Alpha((lossText.GetComponent(typeof(GUIText)) as GUIText).material, 1f, -1f, 5f));
 	}
 	/// <summary>
 	/// Matches children by name and recurses. dst children without a src namesake keep their own

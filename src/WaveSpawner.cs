@@ -59,12 +59,12 @@ public class WaveSpawner : MonoBehaviour
     /// </summary>
     public virtual void AddEnemy(GameObject enemy)
     {
-        GameObject[] objArray = this.enemyToSpawn;
-        this.enemyToSpawn = new GameObject[objArray.Length + 1];
+        GameObject[] previous = this.enemyToSpawn;
+        this.enemyToSpawn = new GameObject[previous.Length + 1];
         int index = 0;
-        while (index < objArray.Length)
+        while (index < previous.Length)
         {
-            this.enemyToSpawn[index] = objArray[index];
+            this.enemyToSpawn[index] = previous[index];
             index++;
         }
         this.enemyToSpawn[this.enemyToSpawn.Length - 1] = enemy;
@@ -72,12 +72,12 @@ public class WaveSpawner : MonoBehaviour
 
     public virtual void AddSpawnPoint(GameObject sp)
     {
-        GameObject[] objArray = this.spawnLocations;
-        this.spawnLocations = new GameObject[objArray.Length + 1];
+        GameObject[] previous = this.spawnLocations;
+        this.spawnLocations = new GameObject[previous.Length + 1];
         int index = 0;
-        while (index < objArray.Length)
+        while (index < previous.Length)
         {
-            this.spawnLocations[index] = objArray[index];
+            this.spawnLocations[index] = previous[index];
             index++;
         }
         this.spawnLocations[this.spawnLocations.Length - 1] = sp;
